@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no tests.
+/// </summary>
+public class _Menu_tests {
+}
