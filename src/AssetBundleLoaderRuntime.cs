@@ -293,7 +293,7 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
       yield break;
     }
 
-    var url = "https://content-storage.example/public/" + fileName;
+    var url = storageUri + fileName;
     Debug.Log(url);
     UnityWebRequest request = new UnityWebRequest(url);
     request.downloadHandler = new DownloadHandlerBuffer();

@@ -22,6 +22,7 @@ public class BuildSentenceExerciseHandler : ExerciseHandler
     {
         _totalWordCount = content.Length;
         _gappedSentence = gappedSentence;
+        _gappedSentence.onGapCleared += OnGapCleared;
         _wordCount = 0;
     }
     

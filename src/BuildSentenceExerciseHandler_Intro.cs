@@ -26,6 +26,7 @@ public class BuildSentenceExerciseHandler_Intro : ExerciseHandler
     {
         _totalWordCount = content.Length;
         _gappedSentence = gappedSentence;
+        _gappedSentence.onGapCleared += OnGapCleared;
         _wordCount = 0;
     }
 

@@ -94,9 +94,9 @@ public class CustomGrid : UIElement
 
             bool justBreaked = false;
             // Breaks before the element that would overflow, then closes the finished row; its
-            // elements are from recentStart up to j.
+            // elements are from recentStart - 1 (the element that opened it) up to j.
             if(curWidth + elements[j].size.x > maxWidth){
-                OffsetElementsHorizontally(elements, recentStart, j, curWidth);
+                OffsetElementsHorizontally(elements, recentStart - 1, j, curWidth);
                 rowCount ++;
 
                 curWidth = 0f;
@@ -110,8 +110,8 @@ public class CustomGrid : UIElement
 
             curWidth += elements[j].size.x;
 
-            if(!justBreaked && j == elements.Length - 1){
-                // Closes the last row when it was not opened by a break on this element.
+            if(j == elements.Length - 1){
+                // Closes the last row, also when this element opened it.
                 OffsetElementsHorizontally(elements, recentStart - 1, j + 1, curWidth);
             }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using AppContent;
 using static TweenUtils.Animations;
 using UnityEngine;
 using UnityEngine.Events;
@@ -450,23 +451,23 @@ public partial class ScreenGroup : UIElement
 		// e.g. 3 rows of 84 with spacing 15 give 220 + 2 × 99 = 418.
 		sizeDelta.y = 220f + (float)(rows - 1) * (buttonSize.y + spacing.y);
 		panel.rect.sizeDelta = sizeDelta;
-		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, part.fullTranslation, 38, useBoldFont: false, onShine: true, TextAnchor.MiddleLeft, false);
+		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, part.fullTranslation, 38, false, true, TextAnchor.MiddleLeft, false);
 		chineseSentence.EnableShadow(enable: true);
-		chineseSentence.Hide(immediate: true);
+		chineseSentence.Hide(true, true);
 		// Only answers with a non-negative index belong to the sentence; the others are distractor
 		// tiles.
 		ContentPartData[] gapSentence = answersContent.Where((ContentPartData a) => a.index >= 0).ToArray();
-		HiddenSentenceController sentence = layoutSettings.GetHiddenSentence(panel.rect, gapSentence, useFirstWordBold: false, TextAnchor.MiddleLeft, shouldHighlight: true);
+		HiddenSentenceController sentence = layoutSettings.GetHiddenSentence(panel.rect, gapSentence, false, TextAnchor.MiddleLeft, true);
 		CustomGridLayoutGroup grid = layoutSettings.GetGrid(panel.rect, buttonSize, spacing, GridLayoutGroup.Axis.Horizontal, GridLayoutGroup.Constraint.FixedRowCount, rows);
 		ContentPartData[] array = answersContent;
 		foreach (ContentPartData answer in array)
 		{
 			AnswerButton answerButton = layoutSettings.GetAnswerButton(grid.rect, answer);
 			answerButton.OnClickCallback(exerciseController.OnAnswer).SetData(answer);
-			answerButton.Hide(immediate: true);
+			answerButton.Hide(true, true);
 		}
 		grid.Shuffle();
-		sentence.Hide(immediate: true);
+		sentence.Hide(true, true);
 		exerciseController.handler = new BuildSentenceExerciseHandler_Game(gapSentence, sentence);
 		exerciseController.handler.onFinish += delegate(bool isCorrect, bool forceFinish)
 		{
@@ -528,11 +529,11 @@ public partial class ScreenGroup : UIElement
 		sizeDelta.y = 220f + (float)(rows - 1) * (buttonSize.y + spacing.y);
 		panel.rect.sizeDelta = sizeDelta;
 		ContentPartData[] fullTranslation = part.fullTranslation;
-		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, fullTranslation, 38, useBoldFont: false, onShine: true, TextAnchor.MiddleLeft, false);
+		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, fullTranslation, 38, false, true, TextAnchor.MiddleLeft, false);
 		chineseSentence.EnableShadow(enable: true);
-		chineseSentence.Hide(immediate: true);
+		chineseSentence.Hide(true, true);
 		ContentPartData[] gapSentence = answersContent.Where((ContentPartData a) => a.index >= 0).ToArray();
-		GappedSentenceController sentence = layoutSettings.GetGappedSentence(panel.rect, contentParts, 28, useFirstWordBold: true, onShine: false, TextAnchor.MiddleLeft, 80f);
+		GappedSentenceController sentence = layoutSettings.GetGappedSentence(panel.rect, contentParts, 28, true, false, TextAnchor.MiddleLeft, 80f);
 		CustomGridLayoutGroup grid = layoutSettings.GetGrid(panel.rect, buttonSize, spacing, GridLayoutGroup.Axis.Horizontal, GridLayoutGroup.Constraint.FixedRowCount, rows);
 		// Keeps the grid from stretching vertically so the panel height computed above stays the
 		// one that is used.
@@ -542,10 +543,10 @@ public partial class ScreenGroup : UIElement
 		{
 			AnswerButton answerButton = layoutSettings.GetAnswerButton(grid.rect, answer);
 			answerButton.OnClickCallback(exerciseController.OnAnswer);
-			answerButton.Hide(immediate: true);
+			answerButton.Hide(true, true);
 		}
 		grid.Shuffle();
-		sentence.Hide(immediate: true);
+		sentence.Hide(true, true);
 		exerciseController.handler = new FillGapExerciseHandler_Game(gapSentence, sentence);
 		exerciseController.handler.onFinish += delegate(bool isCorrect, bool forceFinish)
 		{
@@ -629,7 +630,7 @@ public partial class ScreenGroup : UIElement
 		panel.rect.sizeDelta = new Vector2(panel.rect.sizeDelta.x, 370f);
 		layoutSettings.GetTextBubble(panel.rect, part.fullTranslation);
 		MicrophoneButton microphoneButton = layoutSettings.GetMicrophoneButton(panel.rect, answerParts, part.successPercentage);
-		CustomLabel label = layoutSettings.GetLabel(panel.rect, "跳过", 28);
+		CustomLabel label = layoutSettings.GetLabel(panel.rect, "跳过", 28, null);
 		microphoneButton.layoutElement.preferredHeight = 120f;
 		Action<bool, bool> onFinish = delegate(bool isCorrect, bool forceFinish)
 		{

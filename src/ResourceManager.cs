@@ -41,7 +41,7 @@ public static class ResourceManager
   {
     get
     {
-      return "https://content-storage.example/public/";
+      return System.Environment.GetEnvironmentVariable("CONTENT_STORAGE_URL") ?? "https://content-storage.example/public/";
     }
   }
 

@@ -18,7 +18,7 @@ public class SentenceTest : MonoBehaviour
     {
         bubble.useSolidText = false;
         bubble.Init(dialogContent, "id1", 
-                    Resources.Load<Sprite>("avatar_mingming"));
+                    Resources.Load<Sprite>("avatar_mingming"), false);
 	}
 	
 	private void Update() 

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class ServerManager
 {
-    private const string apiUrl = "https://api.learnapp.example";
+    private static readonly string apiUrl = Environment.GetEnvironmentVariable("CONTENT_API_URL") ?? "https://api.learnapp.example";
     public const string storageUri = "https://storage.learnapp.example/public/";
     public const string localtorageUri = "http://localhost/download/";
     public const string testStorageUri = "https://storage.learnapp.example/public/Bundles/Test/";

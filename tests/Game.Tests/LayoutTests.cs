@@ -1,0 +1,23 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LayoutTests : GameTest
+{
+	[Fact]
+	public void GridBreaksRowsAtTheUsedWidthAndCentresEachRow()
+	{
+		var canvas = Build.Node("Canvas", null, typeof(Canvas));
+		((RectTransform)canvas.transform).sizeDelta = new Vector2(1000, 1000);
+		var grid = Build.Node<CustomGrid>("Grid", canvas.transform);
+		var elements = Enumerable.Range(0, 5).Select(i => Build.Node<UIElement>("Word" + i, canvas.transform)).ToArray();
+		foreach (var e in elements) e.size = new Vector2(300, 50);
+
+		grid.Align(elements);
+
+		// 0.8 of 1000 holds two 300-wide words a row; each row is shifted left by half its width.
+		Assert.Equal(new[] { -300f, 0f, -300f, 0f, -150f }, elements.Select(e => e.rect.anchoredPosition.x));
+		Assert.Equal(new[] { 0f, 0f, -50f, -50f, -100f }, elements.Select(e => e.rect.anchoredPosition.y));
+		Assert.All(elements, e => Assert.Same(grid.transform, e.transform.parent));
+	}
+}
