@@ -113,7 +113,11 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
             onProgress((currentRequest + progress) / totalRequests);
           }
         }, null, (error) => {
-          Debug.LogError(error);
+          isError = true;
+          if (onError != null)
+          {
+            onError(error);
+          }
         }));
         if (isError)
         {
@@ -195,7 +199,11 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
           }, (bundle) => {
             loadedBundles.Add(bundle);
           }, (error) => {
-            Debug.LogError(error);
+            isError = true;
+            if (onError != null)
+            {
+              onError(error);
+            }
           }));
           if (isError)
           {

@@ -20,6 +20,7 @@ public static class Program
 		Application.logMessageReceived += (condition, stackTrace, type) =>
 		{
 			if (type != LogType.Log) Console.WriteLine(type + ": " + condition);
+			else Console.Error.WriteLine("Log: " + condition);
 		};
 		SceneManager.LoadScene(args.Length > 0 ? args[0] : "Loader");
 		Console.WriteLine(Help);

@@ -17,7 +17,12 @@ public static partial class Scenes
 		AddMenu();
 		AddLevelMenu();
 		AddGame();
-		AddDebugScenes();
+		AddServerTest();
+		AddLoadBundleTest();
+		AddSentenceTest();
+		AddVideoTest();
+		AddTestMono();
+		AddLoadSceneWithDelay();
 	}
 
 	static partial void AddLoader();
@@ -25,5 +30,10 @@ public static partial class Scenes
 	static partial void AddMenu();
 	static partial void AddLevelMenu();
 	static partial void AddGame();
-	static partial void AddDebugScenes();
+	static partial void AddServerTest();
+	static partial void AddLoadBundleTest();
+	static partial void AddSentenceTest();
+	static partial void AddVideoTest();
+	static partial void AddTestMono();
+	static partial void AddLoadSceneWithDelay();
 }

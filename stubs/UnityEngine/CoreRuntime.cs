@@ -267,9 +267,12 @@ namespace UnityEngine
 		/// <summary>Runs frames until no network request is pending (at most maxSeconds of game time).</summary>
 		public static void RunWhilePending(float maxSeconds = 60f)
 		{
-			Step();
-			for (float t = 0; HasPending && t < maxSeconds; t += FrameTime) Step();
-			Step();
+			int quiet = 0;
+			for (float t = 0; quiet < 5 && t < maxSeconds; t += FrameTime)
+			{
+				Step();
+				quiet = HasPending || pendingScene != null ? 0 : quiet + 1;
+			}
 		}
 
 		static IEnumerable<Behaviour> LiveBehaviours()
@@ -332,10 +335,11 @@ namespace UnityEngine
 
 		internal static void Activate(GameObject root) { Refresh(root); }
 
-		static List<Transform> Subtree(Transform t)
+		static List<Transform> Subtree(Transform t, List<Transform> list = null)
 		{
-			var list = new List<Transform> { t };
-			for (int i = 0; i < list.Count; i++) list.AddRange(list[i].children);
+			list = list ?? new List<Transform>();
+			list.Add(t);
+			foreach (var child in t.children.ToList()) Subtree(child, list);
 			return list;
 		}
 
@@ -536,7 +540,6 @@ namespace UnityEngine
 			lock (Output) Output.Clear();
 			InternetReachable = true;
 			Input.mousePosition = Vector3.zero;
-			Application.ResetState();
 			PlayerPrefs.ResetState();
 			Analytics.AnalyticsEvent.ResetState();
 			SpeechPluginStandIn.ResetState();

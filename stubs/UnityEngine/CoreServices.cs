@@ -50,8 +50,6 @@ namespace UnityEngine
 		{
 			logMessageReceived?.Invoke(message == null ? "Null" : message.ToString(), stackTrace, type);
 		}
-
-		internal static void ResetState() { logMessageReceived = null; }
 	}
 
 	/// <summary>Kept in a file under Application.persistentDataPath.</summary>
