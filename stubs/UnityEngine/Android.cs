@@ -112,10 +112,9 @@ namespace UnityEngine
 			if (_listening) _heard = text;
 		}
 
+		/// <summary>The plug-in is a process-wide singleton: its fields and callbacks stay; the microphone stops.</summary>
 		internal static void ResetState()
 		{
-			fields.Clear();
-			callbacks.Clear();
 			_listening = false;
 			_heard = null;
 		}

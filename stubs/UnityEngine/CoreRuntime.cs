@@ -519,13 +519,21 @@ namespace UnityEngine
 			return SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == text);
 		}
 
-		/// <summary>Forgets every object, scene, asset, pending call and recorded event; the clock starts at 0.</summary>
+		/// <summary>
+		/// Forgets every scene object, scene, asset, coroutine, pending call and recorded event; the
+		/// clock starts at 0. Objects kept by DontDestroyOnLoad stay, like the static fields that hold them.
+		/// </summary>
 		public static void Reset()
 		{
 			WaitPending();
-			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
+			foreach (var go in objects.ToList())
+			{
+				if (!go.isAsset && go.transform.root.gameObject.keepOnLoad) continue;
+				go.destroyed = true;
+				foreach (var c in go.components) c.destroyed = true;
+				objects.Remove(go);
+			}
 			foreach (var a in assets.Values) if (!ReferenceEquals(a, null)) a.destroyed = true;
-			objects.Clear();
 			Coroutines.all.Clear();
 			destroys.Clear();
 			invokes.Clear();

@@ -29,6 +29,7 @@ public abstract class GameTest
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		GameManager.currentStory = null;
 		GameManager.currentLevel = null;
+		ResourceManager.UnloadCurrentBundles();
 		Scenes.Register();
 		Application.logMessageReceived += (condition, stackTrace, type) => Logs.Add(type + ": " + condition);
 	}

@@ -1,0 +1,85 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Stands in for the Layout Settings asset and the prefabs it builds elements from (label, sentence, gapped
+/// sentence, grid, answer button), with only the objects and fields their scripts read. The intro
+/// holds it in a serialized field; later scenes take it as the origin of their override asset.
+/// </summary>
+public static partial class Layout
+{
+	/// <summary>The asset built by the last Build (each Scenes.Register builds it anew).</summary>
+	public static LayoutSettings Settings { get; private set; }
+
+	/// <summary>The word of the sentence prefabs (the asset's own getters give the other prefabs).</summary>
+	public static GameObject WordPrefab { get; private set; }
+
+	public static LayoutSettings Build()
+	{
+		var settings = ScriptableObject.CreateInstance<LayoutSettings>();
+		settings.name = "Layout Settings";
+		EngineHost.BuildAsset(() =>
+		{
+			var label = global::Build.Node<CustomLabel>("Label");
+			label.gameObject.AddComponent<Tween>();
+			Scenes.Set(settings, "_labelPrefab", label.gameObject);
+
+			var word = global::Build.Node<WordController>("Word");
+			var translated = word.gameObject.AddComponent<TranslatedText>();
+			var frame = global::Build.Node("Frame", word.transform, typeof(Image));
+			var text = global::Build.Label("Text", word.transform, "", 40);
+			// Swapping in the translation plays this reverse and forward again.
+			Fade(text.gameObject.AddComponent<Tween>(), 0.2f);
+			Scenes.Set(word, "_translatedText", translated);
+			Scenes.Set(translated, "_valueText", text);
+			Scenes.Set(translated, "_textFrame", frame);
+			WordPrefab = word.gameObject;
+
+			var sentence = global::Build.Node<SentenceController>("Sentence");
+			Scenes.Set(sentence, "_grid", sentence.gameObject.AddComponent<CustomGrid>());
+			Scenes.Set(sentence, "_wordPrefab", WordPrefab);
+			sentence.gameObject.AddComponent<Tween>();
+			Scenes.Set(settings, "_sentencePrefab", sentence.gameObject);
+
+			var gap = global::Build.Node<GapController>("Gap");
+			var value = global::Build.Label("Text", gap.transform, "", 40);
+			value.gameObject.AddComponent<ContentSizeFitter>();
+			Scenes.Set(gap, "_valueText", value);
+
+			var gapped = global::Build.Node<GappedSentenceController>("GappedSentence");
+			Scenes.Set(gapped, "_grid", gapped.gameObject.AddComponent<CustomGrid>());
+			Scenes.Set(gapped, "_wordPrefab", WordPrefab);
+			Scenes.Set(gapped, "_gapPrefab", gap.gameObject);
+			gapped.gameObject.AddComponent<Tween>();
+			Scenes.Set(settings, "_gappedSentencePrefab", gapped.gameObject);
+
+			var grid = global::Build.Node<CustomGridLayoutGroup>("Grid");
+			grid.gameObject.AddComponent<LayoutElement>();
+			Scenes.Set(settings, "_gridLayoutPrefab", grid.gameObject);
+
+			var button = global::Build.Node<AnswerButton>("AnswerButton");
+			button.gameObject.AddComponent<Tween>();
+			Scenes.Set(button, "_body", global::Build.Node<Image>("Body", button.transform));
+			Scenes.Set(button, "_selector", global::Build.Node<Image>("Selector", button.transform));
+			Scenes.Set(button, "_image", global::Build.Node<Image>("Image", button.transform));
+			Scenes.Set(button, "_text", global::Build.Label("Text", button.transform, "", 40));
+			Scenes.Set(button, "_splitter", global::Build.Node("Splitter", button.transform, typeof(Image)));
+			Scenes.Set(button, "_secondaryText", global::Build.Label("SecondaryText", button.transform, "", 28));
+			Scenes.Set(button, "_checkmark", global::Build.Node("Checkmark", button.transform, typeof(Image)));
+			Scenes.Set(settings, "_buttonAnswerPrefab", button.gameObject);
+			return 0;
+		});
+		return Settings = settings;
+	}
+
+	/// <summary>A tween that fades its graphics' alpha in over the duration (out when reversed).</summary>
+	public static Tween Fade(Tween tween, float duration)
+	{
+		tween.tweenColor.isActive = true;
+		tween.tweenColor.alphaOnly = true;
+		tween.tweenColor.from.a = 0f;
+		tween.tweenColor.to.a = 1f;
+		tween.tweenColor.duration = duration;
+		return tween;
+	}
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Video;
+using Xunit;
+
+public class VideoTests : GameTest
+{
+	public VideoTests()
+	{
+		// The engine's reset sends no OnDestroy, so players of earlier tests would stay on the static event.
+		VideoPlayerController.onPlay = null;
+	}
+
+	static VideoPlayer Player(string videoName)
+	{
+		return EngineHost.SceneObjects().Select(go => go.GetComponent<VideoPlayerController>()).Single(p => p != null && p.videoName == videoName).GetComponent<VideoPlayer>();
+	}
+
+	[Fact]
+	public void TestMonoDownloadsItsVideosRunsAnAnimationAndItsNextPartAndDeletesTheCachedFile()
+	{
+		Load("TestMono");
+		EngineHost.Run(0.5f);
+		Assert.StartsWith("Ready\n[cafe_start]", Screen);
+		var file = Path.Combine(Application.persistentDataPath, "LocalFiles", "cafe.mp4");
+		Assert.True(File.Exists(file) && File.Exists(Path.Combine(Application.persistentDataPath, "LocalFiles", "hand.mp4")));
+
+		Tap("cafe_start");
+		EngineHost.Run(3f);
+		Assert.True(Player("cafe.mp4").isPlaying);
+		Assert.InRange(Player("cafe.mp4").frame, 60, 119);
+
+		Tap("Delete");
+		Tap("Delete");
+		Assert.False(File.Exists(file));
+		Assert.Equal(new[] { "Log: file deleted", "Log: no file to delete!" }, Logs.Skip(Logs.Count - 2));
+	}
+
+	[Fact]
+	public void VideoTestPreparesItsUrlAndPlaysIt()
+	{
+		Load("VideoTest");
+		EngineHost.Run(1f);
+		var video = Object.FindObjectOfType<VideoPlayer>();
+		Assert.True(video.isPlaying && video.frame > 20);
+	}
+
+	[Fact]
+	public void APartStopsAtItsEndOnceALoopNeverFinishesAndOnePlayerPlaysAtATime()
+	{
+		Load("TestMono");
+		EngineHost.Run(0.5f);
+		var manager = Object.FindObjectOfType<VideoManager>();
+		VideoPlayer cafe = Player("cafe.mp4"), hand = Player("hand.mp4");
+		int finished = 0;
+
+		manager.PlayVideoPart("cafe.mp4", new VideoPartSettings { startFrame = 10, endFrame = 40 }, () => finished++);
+		EngineHost.Run(2f);
+		Assert.Equal((40L, false, 1), (cafe.frame, cafe.isPlaying, finished));
+		manager.PlayVideoPart("hand.mp4", new VideoPartSettings { startFrame = 280, endFrame = 1000 }, () => finished++);
+		EngineHost.Run(2f);
+		Assert.Equal((299L, false, 2), (hand.frame, hand.isPlaying, finished));
+
+		manager.PlayVideoPart("cafe.mp4", new VideoPartSettings { startFrame = 0, endFrame = 20, loop = true }, () => finished++);
+		var frames = new List<long>();
+		for (int i = 0; i < 90; i++) { EngineHost.Step(); frames.Add(cafe.frame); }
+		Assert.Equal(20, frames.Max());
+		Assert.True(frames.Count(f => f == 1) > 2 && finished == 2);
+
+		manager.PlayVideoPart("hand.mp4", new VideoPartSettings { startFrame = 0, endFrame = 100 }, null);
+		EngineHost.Run(0.5f);
+		Assert.True(hand.isPlaying && !cafe.isPlaying);
+	}
+}
