@@ -500,7 +500,7 @@ namespace UnityEngine
 				var text = go.GetComponent<Text>();
 				bool shown = Visible(text) && !string.IsNullOrEmpty(text.text);
 				var button = go.GetComponent<Button>();
-				if (button != null && go.activeInHierarchy && button.GetComponentsInChildren<Text>().All(t => !Visible(t) || string.IsNullOrEmpty(t.text)))
+				if (button != null && button.GetComponentsInChildren<Graphic>().Any(g => Visible(g) && !(g is Text)) && button.GetComponentsInChildren<Text>().All(t => !Visible(t) || string.IsNullOrEmpty(t.text)))
 					lines.Add("[" + go.name + "]" + (button.interactable ? "" : " (disabled)"));
 				if (!shown) continue;
 				var owner = go.GetComponentInParent<Button>();

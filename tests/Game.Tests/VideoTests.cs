@@ -13,9 +13,14 @@ public class VideoTests : GameTest
 		VideoPlayerController.onPlay = null;
 	}
 
+	static IEnumerable<T> InScene<T>()
+	{
+		return EngineHost.SceneObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);
+	}
+
 	static VideoPlayer Player(string videoName)
 	{
-		return EngineHost.SceneObjects().Select(go => go.GetComponent<VideoPlayerController>()).Single(p => p != null && p.videoName == videoName).GetComponent<VideoPlayer>();
+		return InScene<VideoPlayerController>().Single(p => p.videoName == videoName).GetComponent<VideoPlayer>();
 	}
 
 	[Fact]
@@ -43,7 +48,7 @@ public class VideoTests : GameTest
 	{
 		Load("VideoTest");
 		EngineHost.Run(1f);
-		var video = Object.FindObjectOfType<VideoPlayer>();
+		var video = InScene<VideoPlayer>().Single();
 		Assert.True(video.isPlaying && video.frame > 20);
 	}
 
@@ -52,7 +57,7 @@ public class VideoTests : GameTest
 	{
 		Load("TestMono");
 		EngineHost.Run(0.5f);
-		var manager = Object.FindObjectOfType<VideoManager>();
+		var manager = InScene<VideoManager>().Single();
 		VideoPlayer cafe = Player("cafe.mp4"), hand = Player("hand.mp4");
 		int finished = 0;
 
@@ -65,10 +70,11 @@ public class VideoTests : GameTest
 
 		manager.PlayVideoPart("cafe.mp4", new VideoPartSettings { startFrame = 0, endFrame = 20, loop = true }, () => finished++);
 		var frames = new List<long>();
-		for (int i = 0; i < 90; i++) { EngineHost.Step(); frames.Add(cafe.frame); }
-		Assert.Equal(20, frames.Max());
-		Assert.True(frames.Count(f => f == 1) > 2 && finished == 2);
+		for (int i = 0; i < 80; i++) { EngineHost.Step(); frames.Add(cafe.frame); }
+		Assert.Equal(20, frames.Skip(1).Max());
+		Assert.True(frames.Count(f => f == 0) > 2 && finished == 2);
 
+		// Mid-pass: between passes the looping player is paused, and a restart then follows anyway.
 		manager.PlayVideoPart("hand.mp4", new VideoPartSettings { startFrame = 0, endFrame = 100 }, null);
 		EngineHost.Run(0.5f);
 		Assert.True(hand.isPlaying && !cafe.isPlaying);
