@@ -55,6 +55,7 @@ public static partial class Layout
 
 			var grid = global::Build.Node<CustomGridLayoutGroup>("Grid");
 			grid.gameObject.AddComponent<LayoutElement>();
+			grid.gameObject.AddComponent<Tween>();
 			Scenes.Set(settings, "_gridLayoutPrefab", grid.gameObject);
 
 			var button = global::Build.Node<AnswerButton>("AnswerButton");

@@ -526,9 +526,10 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			WaitPending();
+			foreach (var go in Roots()) if (!go.keepOnLoad) DestroyNow(go);
 			foreach (var go in objects.ToList())
 			{
-				if (!go.isAsset && go.transform.root.gameObject.keepOnLoad) continue;
+				if (!go.isAsset) continue;
 				go.destroyed = true;
 				foreach (var c in go.components) c.destroyed = true;
 				objects.Remove(go);

@@ -7,12 +7,6 @@ using Xunit;
 
 public class VideoTests : GameTest
 {
-	public VideoTests()
-	{
-		// The engine's reset sends no OnDestroy, so players of earlier tests would stay on the static event.
-		VideoPlayerController.onPlay = null;
-	}
-
 	static IEnumerable<T> InScene<T>()
 	{
 		return EngineHost.SceneObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);

@@ -1,0 +1,66 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Analytics;
+using Xunit;
+
+public class GameTests : GameTest
+{
+	static object LevelEnded() { return AnalyticsEvent.recorded.Last(e => e.Key == "level_ended").Value["status"]; }
+
+	[Fact]
+	public void AStoryLevelPlayedToItsEndIsPassed()
+	{
+		Load("Menu");
+		Tap("First Words");
+		Tap("Numbers");
+		Assert.Equal("Game", EngineHost.ActiveScene);
+		EngineHost.Run(3f);
+		Assert.Contains("One, two, three!", Screen);
+
+		foreach (var word in new[] { "two", "I", "have", "two", "cats" }) Tap(word);
+		EngineHost.Run(4f);
+		Assert.Contains("I have two cats", Screen);
+		Assert.DoesNotContain("[返回 Back]", Screen);
+		EngineHost.Run(6f);
+		Tap("返回 Back");
+
+		Assert.Equal("finish", LevelEnded());
+		Assert.True(GameManager.LevelPassed("701"));
+		Assert.Equal("LevelMenu", EngineHost.ActiveScene);
+		Assert.Contains("[✓]", Screen);
+	}
+
+	[Fact]
+	public void AFailTakesALifeAndReplaysTheGroupUntilNoLifeIsLeft()
+	{
+		var levels = (ArrayList)JSON.JsonDecode(File.ReadAllText(Path.Combine(ContentServer.DataFolder, "levels.json")));
+		var level = new ContentParser().ParseLevelData(levels.Cast<Hashtable>().First(l => (string)l["id"] == "101"));
+		level.levelParts = level.levelParts.SkipWhile(p => p.id != "1014").ToArray();
+		GameManager.currentStory = new StoryData { id = "4", title = "Coffee Shop" };
+		GameManager.currentLevel = level;
+		Load("Game");
+		EngineHost.Run(5f);
+
+		for (int lives = 2; lives >= 0; lives--)
+		{
+			Assert.Equal(2 - lives, EngineHost.ScreenLines().Count(l => l == "[♡]" || l == "♡"));
+			Tap("I won't pay.");
+			EngineHost.Run(6.5f);
+			if (lives > 0) Assert.Contains("再试一次 Try again", Screen);
+			EngineHost.Run(1.5f);
+		}
+		EngineHost.Run(5f);
+		Tap("返回 Back");
+		Assert.Equal("fail", LevelEnded());
+		Assert.False(GameManager.LevelPassed("101"));
+	}
+
+	[Fact]
+	public void TheGameSceneWithNoLevelChosenShowsTheBackButton()
+	{
+		Load("Game");
+		Assert.Contains("[返回 Back]", Screen);
+	}
+}
