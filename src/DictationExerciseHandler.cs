@@ -3,8 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Listens to the microphone button's onRecognized event. OnError is never subscribed here, so it
-/// only runs if called from inside this class.
+/// Listens to the microphone button's onRecognized and onError events.
 /// </summary>
 public class DictationExerciseHandler : ExerciseHandler
 {
@@ -14,6 +13,7 @@ public class DictationExerciseHandler : ExerciseHandler
     {
         _microphoneButton = microphoneButton;
         _microphoneButton.onRecognized += OnAnswer;
+        _microphoneButton.onError += OnError;
     }
 
     public event Action<float> onRecognized;

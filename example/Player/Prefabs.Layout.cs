@@ -2,9 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Stands in for the Layout Settings asset and the prefabs it builds elements from (label, sentence, gapped
-/// sentence, grid, answer button), with only the objects and fields their scripts read. The intro
-/// holds it in a serialized field; later scenes take it as the origin of their override asset.
+/// Stands in for the Layout Settings asset and the prefabs it builds elements from (label, image, sentence,
+/// gapped sentence, grid, answer, match, audio and control buttons), with only the objects and fields
+/// their scripts read. The intro holds it in a serialized field; later scenes take it as the origin of
+/// their override asset.
 /// </summary>
 public static partial class Layout
 {
@@ -22,11 +23,12 @@ public static partial class Layout
 		{
 			var label = global::Build.Node<CustomLabel>("Label");
 			label.gameObject.AddComponent<Tween>();
+			label.gameObject.AddComponent<LayoutElement>();
 			Scenes.Set(settings, "_labelPrefab", label.gameObject);
 
 			var word = global::Build.Node<WordController>("Word");
 			var translated = word.gameObject.AddComponent<TranslatedText>();
-			var frame = global::Build.Node("Frame", word.transform, typeof(Image));
+			var frame = global::Build.Node("Frame", word.transform, typeof(Image), typeof(CustomTextFrame));
 			var text = global::Build.Label("Text", word.transform, "", 40);
 			// Swapping in the translation plays this reverse and forward again.
 			Fade(text.gameObject.AddComponent<Tween>(), 0.2f);
@@ -68,6 +70,21 @@ public static partial class Layout
 			Scenes.Set(button, "_secondaryText", global::Build.Label("SecondaryText", button.transform, "", 28));
 			Scenes.Set(button, "_checkmark", global::Build.Node("Checkmark", button.transform, typeof(Image)));
 			Scenes.Set(settings, "_buttonAnswerPrefab", button.gameObject);
+			// Match buttons are answer buttons of their own prefab.
+			var match = Object.Instantiate(button.gameObject);
+			match.name = "MatchButton";
+			Scenes.Set(settings, "_buttonMatchPrefab", match);
+
+			var audio = global::Build.Node<AudioButton>("AudioButton");
+			Scenes.Set(audio, "_body", global::Build.Node<Image>("Body", audio.transform));
+			Scenes.Set(settings, "_buttonAudioPrefab", audio.gameObject);
+
+			var control = global::Build.Node<ControlButton>("ControlButton");
+			Scenes.Set(control, "_body", global::Build.Node<Image>("Body", control.transform));
+			Scenes.Set(control, "_text", global::Build.Label("Text", control.transform));
+			Scenes.Set(settings, "_buttonControlPrefab", control.gameObject);
+
+			Scenes.Set(settings, "_imagePrefab", global::Build.Node<CustomImage>("Image").gameObject);
 			return 0;
 		});
 		return Settings = settings;

@@ -75,5 +75,6 @@ public static class Program
 		var button = EngineHost.SceneObjects().Select(go => go.GetComponent<MicrophoneButton>()).FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
 		if (button == null) { Console.WriteLine("no microphone button on screen"); return; }
 		EngineHost.Hold(button.gameObject, 1f, () => SpeechPluginStandIn.Hear(text));
+		EngineHost.Run(0.5f);
 	}
 }

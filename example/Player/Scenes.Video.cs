@@ -6,7 +6,8 @@ using UnityEngine.Video;
 /// <summary>
 /// The VideoTest debug scene (VideoTest playing the placeholder video in the Player's Resources) and
 /// the TestMono debug scene (TestMono with its VideoManager and AnimationManager, two players naming
-/// the server's cafe.mp4 and hand.mp4, PlayAudio, status text, display and buttons).
+/// the server's cafe.mp4 and hand.mp4, PlayAudio, status text, display and buttons), and the Game
+/// scene's video players and animation manager beside the groups.
 /// </summary>
 public static partial class Scenes
 {
@@ -55,6 +56,23 @@ public static partial class Scenes
 			Build.Button("Delete", test.buttons.transform, "Delete", test, "Delete");
 			Build.Button("Restart", test.buttons.transform, "Restart", test, "Restart");
 		});
+	}
+
+	/// <summary>
+	/// One object under the group folder: VideoManager and AnimationManager, a display, and a player of
+	/// story level 101's cafe.mp4. The folder starts inactive, so the player prepares once the level's
+	/// downloads are in; in a level without that file it reports the error and counts as prepared.
+	/// </summary>
+	static partial void AddVideos(Transform groupFolder)
+	{
+		var videos = Build.Node("Videos", groupFolder, typeof(RawImage));
+		var manager = videos.AddComponent<VideoManager>();
+		manager.displays.Add(videos.GetComponent<RawImage>());
+		manager.videoPlayers.Add(VideoPlayerNode("cafe.mp4", videos.transform));
+		var animations = videos.AddComponent<AnimationManager>().animations;
+		animations.Add(Animation("waiter_wave", "cafe.mp4", 0, 14, true, "waiter_idle"));
+		animations.Add(Animation("waiter_nod", "cafe.mp4", 30, 59, false, "waiter_idle"));
+		animations.Add(Animation("waiter_idle", "cafe.mp4", 150, 299, true, ""));
 	}
 
 	/// <summary>A player object: VideoPlayerController, then its VideoPlayer drawing into a RenderTexture.</summary>

@@ -114,6 +114,7 @@ namespace UnityEngine.Networking
 		internal readonly string url;
 		UnityWebRequestAsyncOperation _operation;
 		HttpResult _result;
+		int _doneFrame;
 
 		public UnityWebRequest(string url) { this.url = url; }
 
@@ -131,16 +132,18 @@ namespace UnityEngine.Networking
 			{
 				if (downloadHandler != null && t.Result.networkError == null) downloadHandler.Receive(t.Result.data);
 				_result = t.Result;
+				_doneFrame = EngineHost.frame + 1;
 				_operation.Finish();
 			}, TaskContinuationOptions.ExecuteSynchronously);
 			EngineHost.TrackPending(task);
 			return _operation;
 		}
 
-		public bool isDone { get { return _operation != null && _operation.isDone; } }
+		/// <summary>As in Unity, downloadProgress reaches 1 when the data is in, a frame before isDone.</summary>
+		public bool isDone { get { return downloadProgress == 1f && EngineHost.frame > _doneFrame; } }
 		public bool isNetworkError { get { return isDone && _result.networkError != null; } }
 		public bool isHttpError { get { return isDone && _result.networkError == null && _result.code >= 400; } }
-		public float downloadProgress { get { return isDone ? 1f : 0f; } }
+		public float downloadProgress { get { return _operation != null && _operation.isDone ? 1f : 0f; } }
 
 		/// <summary>Null on success; the failure, or the HTTP status as in "HTTP/1.1 404 Not Found".</summary>
 		public string error

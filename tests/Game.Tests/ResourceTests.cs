@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ResourceTests : GameTest
@@ -28,12 +29,37 @@ public class ResourceTests : GameTest
 	}
 
 	[Fact]
+	public void TheLevelWithBundlesShowsItsProgressRiseToOneThenPlaysItsFirstLineWithTheBundlesClip()
+	{
+		Load("Menu");
+		Tap("Coffee Shop");
+		EngineHost.Tap(EngineHost.Find("1"));
+		EngineHost.Step();
+		var bar = EngineHost.Find("加载中 Loading").transform.parent.GetComponentInChildren<Image>();
+		var progress = new List<float>();
+		for (int i = 0; i < 60 && Screen.Contains("加载中 Loading"); i++) { progress.Add(bar.fillAmount); EngineHost.Step(); }
+		// A file, the manifest and two bundles: a quarter each.
+		Assert.Equal(new[] { 0f, .25f, .5f, .75f, 1f }, progress.SkipWhile(p => p > 0).Distinct());
+		EngineHost.Run(0.2f);
+		Assert.StartsWith("Hello! Welcome!", Screen);
+		Assert.Equal("tom_hello", EngineHost.Find("Level").GetComponent<AudioSource>().clip.name);
+	}
+
+	[Fact]
 	public void AMissingFileOrBundleReachesOnErrorAndStopsTheDownload()
 	{
-		Get("missing.mp4", "cafe_sounds");
+		// In a level, onError logs it and hides the loading screen; the level does not start.
+		Load("Menu");
+		Tap("Coffee Shop");
+		EngineHost.Tap(EngineHost.Find("1"));
+		GameManager.currentLevel.bundles = new[] { "missing.mp4", "cafe_sounds" };
+		EngineHost.RunWhilePending();
+		Assert.Contains("Error: HTTP/1.1 404 Not Found", Logs);
+		Assert.Equal("", Screen);
+
 		ResourceManager.GetBundles(_errors.Add, p => { }, () => _finished = true, "cafe_sounds", "missing_bundle");
 		EngineHost.RunWhilePending();
-		Assert.Equal(new[] { "HTTP/1.1 404 Not Found", "HTTP/1.1 404 Not Found" }, _errors);
+		Assert.Equal(new[] { "HTTP/1.1 404 Not Found" }, _errors);
 		Assert.False(_finished);
 	}
 

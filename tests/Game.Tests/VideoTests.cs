@@ -73,4 +73,22 @@ public class VideoTests : GameTest
 		EngineHost.Run(0.5f);
 		Assert.True(hand.isPlaying && !cafe.isPlaying);
 	}
+
+	[Fact]
+	public void InTheStoryLevelALineWithAnAnimationPlaysItsPartForTheLineThenItsNextPart()
+	{
+		Load("Menu");
+		Tap("Coffee Shop");
+		Tap("1");
+		int prepared = Logs.FindIndex(l => l.StartsWith("Log: VIDEO cafe.mp4 PREPARED"));
+		Assert.InRange(prepared, 0, Logs.FindIndex(l => l.StartsWith("Log: Loading asset Tom_Hello")));
+
+		// Line 1001 (a 1 s clip) waves, a loop of frames 0-14, then its next part idles from frame 150.
+		var frames = new List<long>();
+		for (int i = 0; i < 45; i++) { EngineHost.Step(); frames.Add(Player("cafe.mp4").frame); }
+		var wave = frames.TakeWhile(f => f < 150).ToList();
+		Assert.Equal(14, wave.Max());
+		Assert.Contains(0, wave.SkipWhile(f => f < 14));
+		Assert.InRange(frames.Last(), 150, 299);
+	}
 }
