@@ -15,7 +15,8 @@
 //   1004, 1005 "waiter_nod". Its "bundles": the file "cafe.mp4" and the bundles "cafe_sounds"
 //   (Tom_Hello of 1001, tom_bye of 1016) and "cafe_pictures" (avatar_tom, pic_coffee/cake/tea).
 //   "102" plays Text, Options, Gap_Selection and ends at its last part.
-// - Story "7" levels: "701" (Text, Build ending on "end" without a group), "702" trivia (Text,
+// - Story "7" levels (they, and "102", download only the video the Game scene names): "701" (Text,
+//   Build ending on "end" without a group), "702" trivia (Text,
 //   Spelling).
 // - Level "32" (story "1"): the onboarding level of IntroController: three Text parts, then one
 //   Build part whose answers are indexed 1..3.

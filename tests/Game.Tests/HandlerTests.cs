@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -27,7 +28,7 @@ public class HandlerTests : GameTest
 	}
 
 	/// <summary>The handler gets the taps of answer buttons (or of other buttons that build gives).</summary>
-	void Play(ExerciseHandler handler, ContentPartData[] answers, System.Func<ContentPartData, AnswerButton> build = null)
+	void Play(ExerciseHandler handler, ContentPartData[] answers, Func<ContentPartData, AnswerButton> build = null)
 	{
 		_exercise.handler = handler;
 		handler.onFinish += (correct, forced) => _finishes.Add(correct + " " + forced);
@@ -36,7 +37,7 @@ public class HandlerTests : GameTest
 
 	static void Taps(string words)
 	{
-		foreach (var word in words.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)) Tap(word);
+		foreach (var word in words.Split(' ', StringSplitOptions.RemoveEmptyEntries)) Tap(word);
 	}
 
 	static Color Body(string word)
