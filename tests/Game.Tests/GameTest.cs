@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -46,6 +48,17 @@ public abstract class GameTest
 		if (target == null) throw new InvalidOperationException("nothing shows \"" + text + "\": " + string.Join(" | ", EngineHost.ScreenLines()));
 		EngineHost.Tap(target);
 		EngineHost.RunWhilePending();
+	}
+
+	/// <summary>Plays the story level "101" of the server's data from the given part on.</summary>
+	protected static void StartLevel101At(string partId)
+	{
+		var levels = (ArrayList)JSON.JsonDecode(File.ReadAllText(Path.Combine(ContentServer.DataFolder, "levels.json")));
+		var level = new ContentParser().ParseLevelData(levels.Cast<Hashtable>().First(l => (string)l["id"] == "101"));
+		level.levelParts = level.levelParts.SkipWhile(p => p.id != partId).ToArray();
+		GameManager.currentStory = new StoryData { id = "4", title = "Coffee Shop" };
+		GameManager.currentLevel = level;
+		Load("Game");
 	}
 
 	protected static string Screen { get { return string.Join("\n", EngineHost.ScreenLines()); } }

@@ -35,12 +35,7 @@ public class GameTests : GameTest
 	[Fact]
 	public void AFailTakesALifeAndReplaysTheGroupUntilNoLifeIsLeft()
 	{
-		var levels = (ArrayList)JSON.JsonDecode(File.ReadAllText(Path.Combine(ContentServer.DataFolder, "levels.json")));
-		var level = new ContentParser().ParseLevelData(levels.Cast<Hashtable>().First(l => (string)l["id"] == "101"));
-		level.levelParts = level.levelParts.SkipWhile(p => p.id != "1014").ToArray();
-		GameManager.currentStory = new StoryData { id = "4", title = "Coffee Shop" };
-		GameManager.currentLevel = level;
-		Load("Game");
+		StartLevel101At("1014");
 		EngineHost.Run(5f);
 
 		for (int lives = 2; lives >= 0; lives--)

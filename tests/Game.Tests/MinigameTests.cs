@@ -7,17 +7,6 @@ using Xunit;
 
 public class MinigameTests : GameTest
 {
-	/// <summary>Plays the story level "101" from the given part on.</summary>
-	static void StartAt(string partId)
-	{
-		var levels = (ArrayList)JSON.JsonDecode(File.ReadAllText(Path.Combine(ContentServer.DataFolder, "levels.json")));
-		var level = new ContentParser().ParseLevelData(levels.Cast<Hashtable>().First(l => (string)l["id"] == "101"));
-		level.levelParts = level.levelParts.SkipWhile(p => p.id != partId).ToArray();
-		GameManager.currentStory = new StoryData { id = "4", title = "Coffee Shop" };
-		GameManager.currentLevel = level;
-		Load("Game");
-	}
-
 	static void Say(string text)
 	{
 		EngineHost.Hold(EngineHost.Find("Microphone"), 1f, () => SpeechPluginStandIn.Hear(text));
@@ -36,7 +25,7 @@ public class MinigameTests : GameTest
 	[Fact]
 	public void TheBurgerOrdersAreSpokenOrBuiltAndTickedOffThenTheLevelGoesOn()
 	{
-		StartAt("1010");
+		StartLevel101At("1010");
 		EngineHost.Run(7f);
 		Assert.Contains("两个大汉堡", Screen);
 		Say("I want a pizza");
@@ -68,7 +57,7 @@ public class MinigameTests : GameTest
 	[Fact]
 	public void TheFoodItemsAreFoundInTheOrderAskedThenTheLevelGoesOn()
 	{
-		StartAt("1011");
+		StartLevel101At("1011");
 		EngineHost.Run(3f);
 		Assert.All(new[] { "[coffee]", "[咖啡]", "[cake]", "[蛋糕]", "[tea]", "[茶]" }, line => Assert.Contains(line, EngineHost.ScreenLines()));
 		Assert.Contains(EngineHost.SceneObjects(), go => go.activeInHierarchy && go.GetComponent<Image>()?.sprite?.name == "pic_tea");
@@ -96,7 +85,7 @@ public class MinigameTests : GameTest
 	[Fact]
 	public void TheSwipeGroupsWaitForTheirSwipesInTheirDirectionThenTheLevelGoesOn()
 	{
-		StartAt("1012");
+		StartLevel101At("1012");
 		EngineHost.Run(12f);
 		Assert.True(Hint("↓ 往下拉 Pull down"));
 		var handle = (RectTransform)EngineHost.Find("Handle").transform;

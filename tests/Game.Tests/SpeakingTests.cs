@@ -5,16 +5,10 @@ using Xunit;
 
 public class SpeakingTests : GameTest
 {
-	/// <summary>The story level "101" from the server, started at its Microphone_build part 1009.</summary>
+	/// <summary>The story level "101", started at its Microphone_build part 1009.</summary>
 	static void StartAtSpeakingPart()
 	{
-		string body = null;
-		ServerManager.GetLevelById("101", (ok, text) => body = text);
-		EngineHost.RunWhilePending();
-		var level = new ContentParser().ParseLevelData((Hashtable)JSON.JsonDecode(body));
-		level.levelParts = level.levelParts.SkipWhile(p => p.id != "1009").ToArray();
-		GameManager.currentLevel = level;
-		Load("Game");
+		StartLevel101At("1009");
 		EngineHost.Run(2);
 	}
 
