@@ -173,9 +173,9 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
       {
         if (onProgress != null)
         {
-          // This reports the manifest step as done, but it ignores any file steps already counted
-          // in currentRequest.
-          onProgress(1f / (float)totalRequests);
+          // This reports the manifest step as done, after any file steps already counted in
+          // currentRequest.
+          onProgress((currentRequest + 1f) / (float)totalRequests);
         }
         ++currentRequest;
       }
