@@ -37,22 +37,15 @@ public static partial class Layout
 			Scenes.Set(translated, "_textFrame", frame);
 			WordPrefab = word.gameObject;
 
-			var sentence = global::Build.Node<SentenceController>("Sentence");
-			Scenes.Set(sentence, "_grid", sentence.gameObject.AddComponent<CustomGrid>());
-			Scenes.Set(sentence, "_wordPrefab", WordPrefab);
-			sentence.gameObject.AddComponent<Tween>();
-			Scenes.Set(settings, "_sentencePrefab", sentence.gameObject);
+			Scenes.Set(settings, "_sentencePrefab", Sentence<SentenceController>("Sentence").gameObject);
 
 			var gap = global::Build.Node<GapController>("Gap");
 			var value = global::Build.Label("Text", gap.transform, "", 40);
 			value.gameObject.AddComponent<ContentSizeFitter>();
 			Scenes.Set(gap, "_valueText", value);
 
-			var gapped = global::Build.Node<GappedSentenceController>("GappedSentence");
-			Scenes.Set(gapped, "_grid", gapped.gameObject.AddComponent<CustomGrid>());
-			Scenes.Set(gapped, "_wordPrefab", WordPrefab);
+			var gapped = Sentence<GappedSentenceController>("GappedSentence");
 			Scenes.Set(gapped, "_gapPrefab", gap.gameObject);
-			gapped.gameObject.AddComponent<Tween>();
 			Scenes.Set(settings, "_gappedSentencePrefab", gapped.gameObject);
 
 			var grid = global::Build.Node<CustomGridLayoutGroup>("Grid");
@@ -88,6 +81,16 @@ public static partial class Layout
 			return 0;
 		});
 		return Settings = settings;
+	}
+
+	/// <summary>A sentence prefab: its grid, the word prefab and a Tween.</summary>
+	public static T Sentence<T>(string name) where T : SentenceController
+	{
+		var sentence = global::Build.Node<T>(name);
+		Scenes.Set(sentence, "_grid", sentence.gameObject.AddComponent<CustomGrid>());
+		Scenes.Set(sentence, "_wordPrefab", WordPrefab);
+		sentence.gameObject.AddComponent<Tween>();
+		return sentence;
 	}
 
 	/// <summary>A tween that fades its graphics' alpha in over the duration (out when reversed).</summary>

@@ -16,8 +16,8 @@ public static partial class Scenes
 		Set(_gameLayout, "_sentencePrefab", Layout.Settings.sentencePrefab);
 		EngineHost.BuildAsset(() =>
 		{
-			Set(_gameLayout, "_textBubblePrefab", Sentence<SentenceController>("TextBubble"));
-			Set(_gameLayout, "_hiddenSentencePrefab", Sentence<HiddenSentenceController>("HiddenSentence"));
+			Set(_gameLayout, "_textBubblePrefab", Layout.Sentence<SentenceController>("TextBubble").gameObject);
+			Set(_gameLayout, "_hiddenSentencePrefab", Layout.Sentence<HiddenSentenceController>("HiddenSentence").gameObject);
 			var option = Object.Instantiate(Layout.Settings.buttonAnswerPrefab);
 			option.name = "OptionButton";
 			Set(_gameLayout, "_optionButtonPrefab", option);
@@ -35,15 +35,6 @@ public static partial class Scenes
 	static partial void AddMinigameGroups(Transform groupFolder);
 	/// <summary>The video players and the animation manager beside the groups.</summary>
 	static partial void AddVideos(Transform groupFolder);
-
-	static GameObject Sentence<T>(string name) where T : SentenceController
-	{
-		var sentence = Build.Node<T>(name);
-		Set(sentence, "_grid", sentence.gameObject.AddComponent<CustomGrid>());
-		Set(sentence, "_wordPrefab", Layout.WordPrefab);
-		sentence.gameObject.AddComponent<Tween>();
-		return sentence.gameObject;
-	}
 
 	static GameObject DialogBubble()
 	{
