@@ -50,9 +50,9 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects)
-				foreach (var asset in _loaded.Values) DestroyImmediate(asset);
+				foreach (var asset in _loaded.Values) EngineHost.DestroyNow(asset);
 			_loaded.Clear();
-			DestroyImmediate(this);
+			EngineHost.DestroyNow(this);
 		}
 
 		/// <summary>Found by its full path or by its file name without extension, in any case; the same object each time.</summary>

@@ -108,11 +108,6 @@ namespace UnityEngine
 			foreach (var c in GetComponentsInChildren<Component>())
 				EngineHost.Send(c, methodName, parameter);
 		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var c in GetComponents<Component>()) EngineHost.Send(c, methodName, value);
-		}
 	}
 
 	public class Component : Object
@@ -123,7 +118,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectField; } }
 		public Transform transform { get { return gameObjectField.transform; } }
 		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
-		public string tag { get; set; } = "Untagged";
 
 		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
@@ -131,8 +125,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObjectField.BroadcastMessage(methodName, options); }
-		public void SendMessage(string methodName, object value = null) { gameObjectField.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -152,7 +144,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
+		internal bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -168,17 +160,9 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine((IEnumerator)EngineHost.FindMethod(GetType(), methodName, 0).Invoke(this, null));
-		}
-
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 		public void Invoke(string methodName, float time) { EngineHost.ScheduleInvoke(this, methodName, time); }
-		public void CancelInvoke() { EngineHost.CancelInvokes(this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -188,9 +172,7 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Quaternion rotation = new Quaternion(0, 0, 0, 1);
-		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
 		public Vector3 eulerAngles;
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 
 		internal virtual void CopyFrom(Transform other)
 		{
@@ -227,8 +209,7 @@ namespace UnityEngine
 			EngineHost.Refresh(gameObject);
 		}
 
-		public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
+		void SetSiblingIndex(int index)
 		{
 			if (parentField == null) return;
 			parentField.children.Remove(this);
@@ -316,28 +297,16 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-	public sealed class Canvas : Behaviour
-	{
-		public RenderMode renderMode;
-		public float scaleFactor = 1f;
-		public int sortingOrder;
-	}
+	public sealed class Canvas : Behaviour { }
 
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop;
-		public bool playOnAwake;
 		float _stopTime = -1f;
 
-		public bool isPlaying { get { return clip != null && _stopTime >= 0 && (loop || Time.time < _stopTime); } }
+		public bool isPlaying { get { return clip != null && _stopTime >= 0 && Time.time < _stopTime; } }
 		public void Play() { if (clip != null) _stopTime = Time.time + clip.length; }
-		public void PlayOneShot(AudioClip c) { clip = c; Play(); }
 		public void Stop() { _stopTime = -1f; }
-		public void Pause() { _stopTime = -1f; }
 	}
 
 	public sealed class Animator : Behaviour
@@ -345,7 +314,6 @@ namespace UnityEngine
 		public readonly List<string> triggers = new List<string>();
 		public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
 		public void SetInteger(string name, int value) { integers[name] = value; }
 		public int GetInteger(string name) { return integers.TryGetValue(name, out var v) ? v : 0; }
 	}

@@ -140,10 +140,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = EngineHost.FrameTime;
-		public static float unscaledTime { get { return time; } }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return EngineHost.frame; } }
 	}
 
 	/// <summary>
@@ -332,8 +328,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		internal static void Activate(GameObject root) { Refresh(root); }
 
 		static List<Transform> Subtree(Transform t, List<Transform> list = null)
 		{

@@ -25,8 +25,6 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 
 		/// <summary>Set by the environment variable UNITY_PERSISTENT_DATA_PATH (runs and tests use a temporary folder).</summary>
 		public static string persistentDataPath
@@ -86,8 +84,6 @@ namespace UnityEngine
 			Values[key] = value.ToString();
 			Save();
 		}
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void Save()
 		{
