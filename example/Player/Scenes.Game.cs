@@ -85,9 +85,12 @@ public static partial class Scenes
 			life.inactiveSkin = Build.Label("Inactive", life.transform, "♡").gameObject;
 			return life.gameObject;
 		});
-		replay.failScreen = Build.Label("FailScreen", replay.transform, "再试一次 Try again", 40).gameObject;
-		replay.failScreen.SetActive(false);
 		AddMinigameGroups(level.groupFolder.transform);
+		foreach (var group in level.groupFolder.GetComponentsInChildren<ScreenGroup>(true))
+		{
+			group.failScreen = Build.Label("FailScreen", group.transform, "再试一次 Try again", 40).gameObject;
+			group.failScreen.SetActive(false);
+		}
 		AddVideos(level.groupFolder.transform);
 
 		level.achievement = Layout.Fade(Build.Node<Tween>("Achievement", level.transform), 0.5f);
@@ -99,5 +102,7 @@ public static partial class Scenes
 		Build.Label("Text", level.loadingScreen.transform, "加载中 Loading");
 		level.restartBtn = Build.Button("Restart", canvas, "返回 Back", level, "LoadNextScene").gameObject;
 		level.restartBtn.SetActive(false);
+		// Always shown: leaves the level at any time, reported as it stands ("leave" mid-level).
+		Build.Button("Back", canvas, "←", level, "LoadNextScene");
 	}
 }

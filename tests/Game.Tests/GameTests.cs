@@ -53,6 +53,22 @@ public class GameTests : GameTest
 	}
 
 	[Fact]
+	public void AFailInTheMainGroupShowsItsFailScreenAndTheBackButtonsLeaveTheLevelAndTheStory()
+	{
+		Load("Menu");
+		Tap("Coffee Shop");
+		Tap("2");
+		EngineHost.Run(6f);
+		Tap("A bicycle.");
+		EngineHost.Run(10f);
+		Assert.Contains("再试一次 Try again", Screen);
+		Tap("←");
+		Assert.Equal("leave", LevelEnded());
+		Tap("←");
+		Assert.Equal("Menu", EngineHost.ActiveScene);
+	}
+
+	[Fact]
 	public void TheGameSceneWithNoLevelChosenShowsTheBackButton()
 	{
 		Load("Game");

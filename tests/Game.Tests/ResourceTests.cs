@@ -48,14 +48,14 @@ public class ResourceTests : GameTest
 	[Fact]
 	public void AMissingFileOrBundleReachesOnErrorAndStopsTheDownload()
 	{
-		// In a level, onError logs it and hides the loading screen; the level does not start.
+		// In a level, onError logs it and hides the loading screen; the level does not start, the back button stays.
 		Load("Menu");
 		Tap("Coffee Shop");
 		EngineHost.Tap(EngineHost.Find("1"));
 		GameManager.currentLevel.bundles = new[] { "missing.mp4", "cafe_sounds" };
 		EngineHost.RunWhilePending();
 		Assert.Contains("Error: HTTP/1.1 404 Not Found", Logs);
-		Assert.Equal("", Screen);
+		Assert.Equal("[←]", Screen);
 
 		ResourceManager.GetBundles(_errors.Add, p => { }, () => _finished = true, "cafe_sounds", "missing_bundle");
 		EngineHost.RunWhilePending();

@@ -24,7 +24,7 @@ public class SpeakingTests : GameTest
 	public void SayingTheAnswerShowsItsScoreAndGoesOnAtTheThreshold()
 	{
 		StartAtSpeakingPart();
-		Assert.Equal(new[] { "请给我账单", "[Microphone(Clone)]", "跳过" }, EngineHost.ScreenLines());
+		Assert.Equal(new[] { "请给我账单", "[Microphone(Clone)]", "跳过", "[←]" }, EngineHost.ScreenLines());
 
 		Say("bill");
 		Assert.Contains("[34%]", EngineHost.ScreenLines());
