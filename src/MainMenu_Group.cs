@@ -481,7 +481,7 @@ public partial class ScreenGroup : UIElement
 				chineseSentence.tween.onFinished += delegate
 				{
 					_blocked = false;
-					part.contentParts = part.answers;
+					part.contentParts = gapSentence.OrderBy((ContentPartData a) => a.index).ToArray();
 					ProcessDialog(part, ignoreTranslations: true);
 					ClearContentPanel();
 					DisableComponents(disable: false, null, panel.verticalLayoutGroup);
@@ -558,6 +558,8 @@ public partial class ScreenGroup : UIElement
 				chineseSentence.tween.onFinished += delegate
 				{
 					_blocked = false;
+					// The answer is put into a copy, so a replay builds the part again with its gap.
+					part.contentParts = (ContentPartData[])contentParts.Clone();
 					for (int i = 0; i < part.contentParts.Length; i++)
 					{
 						// Every "<gap>" piece is replaced with the first answer that has a
@@ -577,6 +579,7 @@ public partial class ScreenGroup : UIElement
 						}
 					}
 					ProcessDialog(part, ignoreTranslations: true);
+					part.contentParts = contentParts;
 					ClearContentPanel();
 					DisableComponents(disable: false, null, panel.verticalLayoutGroup);
 				};

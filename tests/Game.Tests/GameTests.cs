@@ -41,6 +41,9 @@ public class GameTests : GameTest
 		for (int lives = 2; lives >= 0; lives--)
 		{
 			Assert.Equal(2 - lives, EngineHost.ScreenLines().Count(l => l == "[♡]" || l == "♡"));
+			Assert.DoesNotContain("cheap", EngineHost.ScreenLines());
+			Tap("cheap");
+			EngineHost.Run(5f);
 			Tap("I won't pay.");
 			EngineHost.Run(6.5f);
 			if (lives > 0) Assert.Contains("再试一次 Try again", Screen);
@@ -50,6 +53,16 @@ public class GameTests : GameTest
 		Tap("返回 Back");
 		Assert.Equal("fail", LevelEnded());
 		Assert.False(GameManager.LevelPassed("101"));
+	}
+
+	[Fact]
+	public void AFinishedSentenceLeavesItsDistractorTilesOut()
+	{
+		StartLevel101At("1006");
+		EngineHost.Run(1f);
+		foreach (var word in new[] { "I", "would", "like", "a", "cake" }) Tap(word);
+		EngineHost.Run(1f);
+		Assert.Contains("I would like a cake", EngineHost.ScreenLines());
 	}
 
 	[Fact]
