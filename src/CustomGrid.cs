@@ -118,8 +118,8 @@ public class CustomGrid : UIElement
             size.x = Mathf.Max(size.x, curWidth);
 		}
 
-        // The height counts only completed row breaks, so a single row gives zero height.
-        size.y = rowCount * rowHeight;
+        // The height counts the completed row breaks and the last row.
+        size.y = (rowCount + 1) * rowHeight;
 
         if(fitContentSize){
             this.size = size;

@@ -19,5 +19,6 @@ public class LayoutTests : GameTest
 		Assert.Equal(new[] { -300f, 0f, -300f, 0f, -150f }, elements.Select(e => e.rect.anchoredPosition.x));
 		Assert.Equal(new[] { 0f, 0f, -50f, -50f, -100f }, elements.Select(e => e.rect.anchoredPosition.y));
 		Assert.All(elements, e => Assert.Same(grid.transform, e.transform.parent));
+		Assert.Equal(new Vector2(600, 150), grid.size);
 	}
 }
