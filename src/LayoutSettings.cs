@@ -89,9 +89,9 @@ public class LayoutSettings : ScriptableObject
 
     public CustomGridLayoutGroup GetGrid(RectTransform parent, Vector2 cellSize, Vector2 spacing, GridLayoutGroup.Axis startAxis, GridLayoutGroup.Constraint constraint, int constraintCount = 1)
     {
-        // Reads the _gridLayoutPrefab field directly, not the virtual gridLayoutPrefab property,
-        // so an override asset cannot supply the grid prefab through its origin.
-        CustomGridLayoutGroup grid = Create<CustomGridLayoutGroup>(parent, _gridLayoutPrefab);
+        // Uses the gridLayoutPrefab property, so an override asset falls back to its origin for
+        // this prefab.
+        CustomGridLayoutGroup grid = Create<CustomGridLayoutGroup>(parent, gridLayoutPrefab);
         grid.Init(cellSize, spacing, startAxis, constraint, constraintCount);
         return grid;
     }

@@ -11,8 +11,7 @@ public static partial class Scenes
 		_gameLayout = ScriptableObject.CreateInstance<GameLayoutSettingsOverride>();
 		_gameLayout.name = "Game Layout Settings Override";
 		Set(_gameLayout, "_layoutSettings", Layout.Settings);
-		// The override falls back to its origin for most slots, but not for these two.
-		Set(_gameLayout, "_gridLayoutPrefab", Layout.Settings.gridLayoutPrefab);
+		// The override falls back to its origin for most slots, but not for this one.
 		Set(_gameLayout, "_sentencePrefab", Layout.Settings.sentencePrefab);
 		EngineHost.BuildAsset(() =>
 		{
