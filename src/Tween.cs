@@ -99,7 +99,8 @@ public class Tween : UIElement
 	}
 
 	/// <summary>
-	/// Ignored while playing or when the object is inactive, since a coroutine cannot start then.
+	/// Ignored while playing. When the object is inactive a coroutine cannot start, so only an
+	/// immediate play (a reset on disable) is applied, at once.
 	/// </summary>
 	public void Play(bool forward, bool immediate, params TweenPropertyType[] selectedTypes)
 	{	
@@ -107,7 +108,11 @@ public class Tween : UIElement
 			return;
 
 		if (!gameObject.activeSelf || !gameObject.activeInHierarchy)
+		{
+			if( immediate )
+				Evaluate(forward, immediate, new List<TweenPropertyType>(selectedTypes)).MoveNext();
 			return;
+		}
 
 		_evaluationCoroutine = StartCoroutine( Evaluate(forward, immediate, 
 			new List<TweenPropertyType>(selectedTypes))  );
@@ -134,7 +139,12 @@ public class Tween : UIElement
 			tweens.Add(tweenColor);
 		
 		if( tweens.Count == 0 ) 
+		{
+			// Cleared only after a wait, as a finished run is, so that Play has stored the handle.
+			yield return new WaitForEndOfFrame();
+			_evaluationCoroutine = null;
 			yield break;
+		}
 		
 		
 		float time = 0;
@@ -145,7 +155,7 @@ public class Tween : UIElement
 		if( immediate )
 		{	
 			foreach( TweenProperty tp in tweens )
-				tp.Evaluate(forward, tp.duration);
+				tp.Evaluate(forward, tp.delay + tp.duration);
 		}
 		else
 		{	

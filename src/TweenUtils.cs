@@ -81,13 +81,12 @@ public static class TweenUtils
         /// <param name="duration"></param>
         public static void FadeInToTop(float vTravel, Tween tween, float delay, float duration)
         {
-            // The element moves away from its current position while fading in. Unlike the other
-            // helpers, tweenPosition.isActive is not set, so the move runs only if it was already
-            // enabled.
+            // The element moves away from its current position while fading in.
             tween.tweenPosition.from = tween.rect.anchoredPosition;
             tween.tweenPosition.to = tween.rect.anchoredPosition + Vector2.up * vTravel; //using -y.move up, -.move down
             tween.tweenPosition.delay = delay;
             tween.tweenPosition.duration = duration;
+            tween.tweenPosition.isActive = true;
             tween.tweenColor.from.a = 0f;
             tween.tweenColor.to.a = 1f;
             tween.tweenColor.alphaOnly = true;
