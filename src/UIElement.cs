@@ -120,7 +120,7 @@ public class UIElement : UIBehaviour {
 		foreach (var graphic in _graphics) {
 			if (useAlpha) {
 				var color = graphic.color;
-				color.a = 0;
+				color.a = hide ? 0 : 1;
 				graphic.color = color;
 			}
 			else {

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class LayoutTests : GameTest
@@ -20,5 +21,17 @@ public class LayoutTests : GameTest
 		Assert.Equal(new[] { 0f, 0f, -50f, -50f, -100f }, elements.Select(e => e.rect.anchoredPosition.y));
 		Assert.All(elements, e => Assert.Same(grid.transform, e.transform.parent));
 		Assert.Equal(new Vector2(600, 150), grid.size);
+	}
+
+	[Fact]
+	public void HidingByAlphaHidesTheGraphicsAndShowingBringsThemBack()
+	{
+		var element = Build.Node<UIElement>("Button", Build.Node("Canvas").transform);
+		var image = element.gameObject.AddComponent<Image>();
+
+		element.Hide(true, true);
+		Assert.Equal(0f, image.color.a);
+		element.Hide(false, true);
+		Assert.Equal(1f, image.color.a);
 	}
 }
