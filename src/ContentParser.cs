@@ -27,7 +27,11 @@ public class ContentParser
     foreach (DictionaryEntry item in data)
     {
       string key = item.Key.ToString();
-      // Unlike ParseLevelData, a null value here throws NullReferenceException.
+      // A null value leaves the field as if the key were missing.
+      if (item.Value == null)
+      {
+        continue;
+      }
       string value = item.Value.ToString();
       switch (key)
       {
@@ -109,7 +113,7 @@ public class ContentParser
           levelData.sort = int.Parse(value);
           break;
         case "levelParts":
-          // If the value is not an ArrayList, null reaches ParseLevelParts and its foreach throws.
+          // If the value is not an ArrayList, the level gets no parts.
           levelData.levelParts = this.ParseLevelParts(item.Value as ArrayList);
           break;
         case "bundles":
@@ -146,6 +150,10 @@ public class ContentParser
 
   private LevelPartData[] ParseLevelParts(ArrayList dataArray)
   {
+    if (dataArray == null)
+    {
+      return null;
+    }
     List<LevelPartData> allLevelParts = new List<LevelPartData>();
     foreach (Hashtable item in dataArray)
     {
@@ -161,7 +169,11 @@ public class ContentParser
     foreach (DictionaryEntry item in data)
     {
       string key = item.Key.ToString();
-      // A null value throws here, including for the fullAnswer and translations keys.
+      // A null value leaves the field as if the key were missing.
+      if (item.Value == null)
+      {
+        continue;
+      }
       string value = item.Value.ToString();
       switch (key)
       {

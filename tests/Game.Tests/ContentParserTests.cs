@@ -25,6 +25,18 @@ public class ContentParserTests : GameTest
 	}
 
 	[Fact]
+	public void NullValuesAreLeftUnsetAndTheListStillParses()
+	{
+		var stories = new ContentParser().ParseStories((ArrayList)JSON.JsonDecode(@"[{""id"":""4"",""title"":""Coffee Shop"",""updatedBy"":null}]"));
+		Assert.Equal("Coffee Shop", stories.Single().title);
+
+		var levels = Parse(@"[{""id"":""a"",""sortID"":1,""levelParts"":null},
+			{""id"":""b"",""sortID"":2,""levelParts"":[{""id"":""p1"",""sortID"":1,""nextGroupID"":null,""fullAnswer"":null}]}]");
+		Assert.Null(levels[0].levelParts);
+		Assert.Null(levels[1].levelParts.Single().nextGroupId);
+	}
+
+	[Fact]
 	public void MalformedNumberAbortsTheList()
 	{
 		Assert.Throws<FormatException>(() => Parse(@"[{""id"":""a"",""sortID"":""first""}]"));
