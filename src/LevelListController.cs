@@ -84,9 +84,9 @@ public class LevelListController : MonoBehaviour
             // still receives every click.
             mapController.onLevelSelected += OnLevelSelected;
         }
-        catch
+        catch (System.Exception e)
         {
-            
+            Debug.LogException(e);
         }
     }
 
@@ -111,9 +111,11 @@ public class LevelListController : MonoBehaviour
                 SceneLoader.LoadScene(_triviaLevelScene);
                 break;
 
-            // Other level types load no scene.
+            // Other level types load no scene, so the loader is hidden again.
             default:
                 Debug.LogError($"Unsupported level type: {data.type}");
+                _loading = false;
+                loader.SetActive(false);
                 break;
         }
     }

@@ -34,7 +34,8 @@ public class RoadMapController : MenuMapController
 				(listItemScript.transform as RectTransform).anchoredPosition = new Vector2(x, y);
 			}
 		}
-		catch {
+		catch (System.Exception e) {
+			Debug.LogException(e);
 		}
 	}
 

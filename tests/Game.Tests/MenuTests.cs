@@ -56,5 +56,11 @@ public class MenuTests : GameTest
 		GameManager.currentStory = null;
 		Load("LevelMenu");
 		Assert.Equal("Menu", EngineHost.ActiveScene);
+
+		// A story without a map shows none and logs why.
+		GameManager.currentStory = new StoryData { id = "1", title = "Technical" };
+		Load("LevelMenu");
+		Assert.Equal("[←]", Screen);
+		Assert.Contains("Exception: ArgumentException: The Object you want to instantiate is null.", Logs);
 	}
 }
