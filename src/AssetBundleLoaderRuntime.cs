@@ -59,6 +59,8 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
       this.StopCoroutine(this._downloadCoroutine);
       this._downloadCoroutine = null;
     }
+    // This download loads its bundles; DownloadInBackround sets the flag again after this call.
+    this._inBackground = false;
 
     // Bundles are fetched from storageUri/Bundles/<Platform>/. The manifest bundle is named after
     // the platform, for example .../Bundles/iOS/iOS.
@@ -122,6 +124,8 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
         if (isError)
         {
           // oops, one file get failed
+          _downloadCoroutine = null;
+          _inBackground = false;
           yield break;
         }
 
@@ -156,6 +160,8 @@ public class AssetBundleLoaderRuntime : MonoBehaviour
         // onFinished is never called.
         if (!string.IsNullOrEmpty(manifestRequest.error))
         {
+          _downloadCoroutine = null;
+          _inBackground = false;
           if (onError != null)
           {
             onError(manifestRequest.error);

@@ -64,6 +64,16 @@ public class ResourceTests : GameTest
 	}
 
 	[Fact]
+	public void AForegroundDownloadThatReplacesABackgroundOneLoadsItsBundles()
+	{
+		ResourceManager.GetAssetsInBackground(_errors.Add, p => { }, () => { }, "cafe_sounds");
+		ResourceManager.GetBundles(_errors.Add, p => { }, () => _finished = true, "cafe_sounds");
+		EngineHost.RunWhilePending();
+		Assert.True(_finished);
+		Assert.Equal("tom_hello", ResourceManager.LoadAsset<AudioClip>("tom_hello", false).name);
+	}
+
+	[Fact]
 	public void FilesAreKeptUnderLocalFilesAndNotFetchedAgainAndNamesMustStayThere()
 	{
 		Get("hand.mp4");
