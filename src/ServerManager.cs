@@ -70,8 +70,7 @@ public static class ServerManager
 
         if(!string.IsNullOrEmpty(json))
         {
-            // ASCII encoding replaces any non-ASCII characters in the JSON with '?'.
-            byte[] data = Encoding.ASCII.GetBytes(json.ToCharArray());
+            byte[] data = Encoding.UTF8.GetBytes(json.ToCharArray());
             www = new WWW(apiUrl + api, data, headers);
         }
         else
@@ -109,7 +108,7 @@ public static class ServerManager
         // WWW sends a POST when it has data; this header asks the server to handle it as a PUT.
         headers.Add("X-HTTP-Method-Override", "PUT");
 
-        var rawData = Encoding.ASCII.GetBytes(json.ToCharArray());
+        var rawData = Encoding.UTF8.GetBytes(json.ToCharArray());
         WWW www = new WWW(apiUrl + api, rawData, headers);
         yield return www;
 

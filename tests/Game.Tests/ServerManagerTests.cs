@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -48,5 +51,37 @@ public class ServerManagerTests : GameTest
 		finally { Server = ContentServer.Start(port); }
 		Assert.False(_answers["down"].Item1);
 		Assert.False(string.IsNullOrEmpty(_answers["down"].Item2));
+	}
+
+	[Fact]
+	public void PostAndPutSendChineseTextAsItIs()
+	{
+		const string json = "{\"text\":\"我喜欢咖啡\"}";
+		var received = new List<string>();
+		var port = new Uri(Server.ApiUrl).Port;
+		Server.Stop();
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		try
+		{
+			var serve = Task.Run(() =>
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					var context = listener.GetContext();
+					received.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
+					context.Response.Close();
+				}
+			});
+			var runtime = new GameObject("Requests").AddComponent<ServerRuntime>();
+			runtime.StartCoroutine(ServerManager.Post("/api/answers", json, Answer("post")));
+			runtime.StartCoroutine(ServerManager.Put("/api/answers", json, ok => _answers["put"] = Tuple.Create(ok, "")));
+			EngineHost.RunWhilePending();
+			serve.Wait(5000);
+		}
+		finally { listener.Stop(); Server = ContentServer.Start(port); }
+		Assert.True(_answers["post"].Item1 && _answers["put"].Item1);
+		Assert.Equal(new[] { json, json }, received);
 	}
 }
