@@ -121,7 +121,7 @@ public static class BaiduASR
 	
 	/// <summary>
 	/// Each handler checks the delegate now but invokes it later on the main thread, reading the
-	/// field at that time.
+	/// field at that time, so a listener that unregistered meanwhile is not called.
 	/// </summary>
 	private static void OnReady()
 	{
@@ -134,21 +134,21 @@ public static class BaiduASR
 	{
 		Debug.Log("BaiduASR.OnError");
 		if( _onError != null )
-			_runtime.AddAction(()=>{_onError(v);});
+			_runtime.AddAction(()=>{if( _onError != null ) _onError(v);});
 	}
 	
 	private static void OnRecognized(String v)
 	{
 		Debug.Log("BaiduASR.OnRecognized");
 		if( _onRecognized != null )
-			_runtime.AddAction(()=>{_onRecognized(v);});
+			_runtime.AddAction(()=>{if( _onRecognized != null ) _onRecognized(v);});
 	}
 	
 	private static void OnRecognizedPartial(String v)
 	{
 		Debug.Log("BaiduASR.OnRecognizedPartial");
 		if( _onRecognizedPartial != null )
-			_runtime.AddAction(()=>{_onRecognizedPartial(v);});
+			_runtime.AddAction(()=>{if( _onRecognizedPartial != null ) _onRecognizedPartial(v);});
 	}
 
 	public static void RegisterCallbackOnReady(Action callback)
@@ -327,17 +327,22 @@ public class BaiduASRRuntime : MonoBehaviour
 
 	public void AddAction(Action a)
 	{
+		// Plugin callbacks arrive on the native thread, so the queue is locked.
 		if( a != null )
-			_actions.Enqueue(a);
+			lock( _actions )
+				_actions.Enqueue(a);
 	}
 
 	private void Update()
 	{
-		if( _actions.Count > 0 )
+		Action a = null;
+		lock( _actions )
 		{
-			Action a = _actions.Dequeue();
-			a();
+			if( _actions.Count > 0 )
+				a = _actions.Dequeue();
 		}
+		if( a != null )
+			a();
 	}
 
 }

@@ -289,9 +289,9 @@ public class MicrophoneButton : ContentButton
 
     public override void OnPointerUp(PointerEventData e)
     {
-        // _startTime is stale if recording never started, so a long-ago start falls through to
-        // StopASR, which does nothing unless recording.
-        if (Time.time - _startTime < _minRecordTime)
+        // Only a short recording is cancelled; any other release falls through to StopASR, which
+        // does nothing unless recording, so a recording already stopped is still recognized.
+        if (state == State.RECORDING && Time.time - _startTime < _minRecordTime)
         {
             ResetASR();
         }
