@@ -154,6 +154,8 @@ public class VideoPlayerController : MonoBehaviour
             isPrepared = true;
             return;
         }
+        // A new clip is not prepared until WaitForPrepare says so, though the old one was.
+        isPrepared = false;
         player.url = ResourceManager.GetLocalFilePath(videoName);
         player.Prepare();
         StartCoroutine(WaitForPrepare());

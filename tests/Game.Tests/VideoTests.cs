@@ -72,6 +72,10 @@ public class VideoTests : GameTest
 		manager.PlayVideoPart("hand.mp4", new VideoPartSettings { startFrame = 0, endFrame = 100 }, null);
 		EngineHost.Run(0.5f);
 		Assert.True(hand.isPlaying && !cafe.isPlaying);
+
+		// A clip no player holds is loaded into the first player, which waits until it is prepared.
+		manager.PlayVideoPart("other.mp4", new VideoPartSettings { startFrame = 0, endFrame = 10 }, null);
+		Assert.False(manager.isPrepared);
 	}
 
 	[Fact]
