@@ -101,9 +101,7 @@ public class SentenceController : ContentController
                     string fragment = source.Substring(0, boundary);
                     ContentPartData contentFragment = new ContentPartData();
                     contentFragment.text = fragment;
-                    // Replace removes every occurrence of the fragment, not just the leading one,
-                    // so a repeated 14-character run later in the text is dropped too.
-                    source = source.Replace(fragment, null);
+                    source = source.Substring(boundary);
                     result.Add(contentFragment);
                 }
                 ContentPartData contentRest = new ContentPartData();
@@ -144,6 +142,7 @@ public class SentenceController : ContentController
         for(int j = 0; j < _elements.Length; j++)
             Destroy(_elements[j].gameObject);
         _elements = null;
+        _words.Clear();
     }
 
     public void SnapToContentSize(){
