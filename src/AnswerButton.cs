@@ -23,7 +23,7 @@ public class AnswerButton : ContentButton
 
     /// <summary>
     /// Stores the data without calling the base; adds a PlayAudio only when a sound id is present,
-    /// reusing an existing one.
+    /// reusing an existing one, and clears its clip when not.
     /// </summary>
     public override ContentButton SetData(ContentPartData data)
     {
@@ -40,6 +40,10 @@ public class AnswerButton : ContentButton
 
             _clip = ResourceManager.LoadAsset<AudioClip>(data.soundId, true);
             _audio.clip = _clip;
+        }
+        else if (_audio != null)
+        {
+            _audio.clip = _clip = null;
         }
 
         return this;

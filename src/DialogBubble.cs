@@ -79,10 +79,10 @@ public class DialogBubble : UIElement
         }
         
         rect.anchoredPosition = Vector2.zero;;
-        tween.tweenPosition.to = rect.anchoredPosition;
+        tween.tweenPosition.from = rect.anchoredPosition;
         // The bubble starts half its height above its resting place and eases down while fading
         // in, since PlayReverse runs from the target back.
-        tween.tweenPosition.from = rect.anchoredPosition + Vector2.up * rect.sizeDelta.y / 2f;
+        tween.tweenPosition.to = rect.anchoredPosition + Vector2.up * rect.sizeDelta.y / 2f;
 
         tween.tweenColor.alphaOnly = true;
 

@@ -46,6 +46,9 @@ public class WordController :ContentPartController<SentenceController>
 
 			_clip = ResourceManager.LoadAsset<UnityEngine.AudioClip> (data.soundId, true);
 			_audio.clip = _clip;
+		} else if (_audio != null) {
+			// Data without a sound silences the PlayAudio an earlier Init left.
+			_audio.clip = _clip = null;
 		}
 
 		// A word counts as translatable with a translation, or with a sound when translations are

@@ -34,4 +34,40 @@ public class LayoutTests : GameTest
 		element.Hide(false, true);
 		Assert.Equal(1f, image.color.a);
 	}
+
+	[Fact]
+	public void SentenceTestsBubbleEasesDownToItsPlace()
+	{
+		Load("SentenceTest");
+		var bubble = EngineHost.Find("Hi,").GetComponentInParent<DialogBubble>();
+		Assert.True(bubble.rect.anchoredPosition.y > 0);
+		EngineHost.Run(1f);
+		Assert.Equal(Vector2.zero, bubble.rect.anchoredPosition);
+	}
+
+	static ContentPartData Tea(string soundId) { return new ContentPartData { text = "tea", translation = "茶", soundId = soundId }; }
+
+	[Fact]
+	public void AWordOrAnswerButtonGivenNewDataWithoutASoundPlaysNone()
+	{
+		Load("SentenceTest");
+		var word = EngineHost.Find("I'm").GetComponentInParent<WordController>();
+		var sentence = word.GetComponentInParent<SentenceController>();
+		word.Init(sentence, Tea("word_tea"), false);
+		var button = Layout.Settings.GetAnswerButton(sentence.rect, Tea("word_tea"));
+		foreach (var tapped in new Component[] { word, button })
+		{
+			EngineHost.Tap(tapped.gameObject);
+			Assert.True(tapped.GetComponent<AudioSource>().isPlaying);
+			EngineHost.Run(2f);
+		}
+
+		word.Init(sentence, Tea(null), false);
+		button.SetData(Tea(null));
+		foreach (var tapped in new Component[] { word, button })
+		{
+			EngineHost.Tap(tapped.gameObject);
+			Assert.False(tapped.GetComponent<AudioSource>().isPlaying);
+		}
+	}
 }
