@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Words must be picked in order. A button is correct only when its data.index equals the number of
-/// words already placed.
+/// placed words with a lower index, so the word of an emptied gap is the next to pick.
 /// </summary>
 public class BuildSentenceExerciseHandler : ExerciseHandler
 {
@@ -56,7 +56,7 @@ public class BuildSentenceExerciseHandler : ExerciseHandler
 
     protected override bool IsCorrect()
     {
-        return _wordCount == _selectedButton.data.index;
+        return _selectedButtons.FindAll(b => b.data.index < _selectedButton.data.index).Count == _selectedButton.data.index;
     }
 
     /// <summary>

@@ -51,11 +51,12 @@ public class BuildSentenceExerciseHandler_Game : ExerciseHandler
 
     protected override bool IsCorrect()
     {
-        return _wordCount == _selectedButton.data.index;
+        return _selectedButtons.FindAll(b => b.data.index < _selectedButton.data.index).Count == _selectedButton.data.index;
     }
 
     /// <summary>
-    /// Only the first matching button is restored. Data with no match leaves the count unchanged.
+    /// Only the first matching button is restored and its word hidden again. Data with no match leaves
+    /// the count unchanged.
     /// </summary>
     public void OnGapCleared(ContentPartData data)
     {
@@ -64,6 +65,7 @@ public class BuildSentenceExerciseHandler_Game : ExerciseHandler
             if (_selectedButtons[i].data == data)
             {
                 _selectedButtons[i].Hide(false, false);
+                _sentence.ShowWord(data.index, false);
                 _wordCount--;
                 _selectedButtons.RemoveAt(i);
                 break;

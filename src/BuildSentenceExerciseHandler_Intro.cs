@@ -69,11 +69,11 @@ public class BuildSentenceExerciseHandler_Intro : ExerciseHandler
 
     protected override bool IsCorrect()
     {
-        return _wordCount == _selectedButton.data.index;
+        return _selectedButtons.FindAll(b => b.data.index < _selectedButton.data.index).Count == _selectedButton.data.index;
     }
 
     /// <summary>
-    /// Lowers the word count, so the next correct pick is judged against the earlier index again.
+    /// Shows the cleared word's button again and lowers the word count; that word is the next correct pick.
     /// </summary>
     public void OnGapCleared(ContentPartData data)
     {

@@ -1,6 +1,6 @@
 /// <summary>
 /// A sentence whose words start hidden, keeping their places; ShowWord reveals the word of an
-/// answer index once the player has picked it.
+/// answer index once the player has picked it, and hides it again when show is false.
 /// </summary>
 public class HiddenSentenceController : SentenceController
 {
@@ -11,11 +11,11 @@ public class HiddenSentenceController : SentenceController
 			element.Hide(true);
 	}
 
-	public void ShowWord(int index)
+	public void ShowWord(int index, bool show = true)
 	{
 		foreach (UIElement element in _elements) {
 			if (element.GetComponent<WordController>().GetData().index == index)
-				element.Hide(false);
+				element.Hide(!show);
 		}
 	}
 }

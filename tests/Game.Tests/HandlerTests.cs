@@ -115,6 +115,7 @@ public class HandlerTests : GameTest
 	[InlineData("fill", "I, like, <gap>", "tea, coffee 0", "tea coffee", "coffee", "True False")]
 	[InlineData("build", "<gap>, <gap>, <gap>", "I 0, like 1, coffee 2", "like I like like coffee", "I ___ ___", "")]
 	[InlineData("build", "<gap>, <gap>, <gap>", "I 0, like 1, coffee 2", "I like like like coffee", "I like coffee", "True False")]
+	[InlineData("build", "<gap>, <gap>, <gap>", "I 0, like 1, coffee 2", "I like I I coffee", "I like coffee", "True False")]
 	public void GapExercisesFillTheGappedSentence(string kind, string sentence, string answers, string taps, string gaps, string finishes)
 	{
 		var gapped = Layout.Settings.GetGappedSentence(_canvas, Parts(sentence), false, TextAnchor.MiddleCenter);
@@ -124,5 +125,21 @@ public class HandlerTests : GameTest
 		Taps(taps);
 		Assert.Equal(gaps, Gaps());
 		Assert.Equal(finishes, string.Join(", ", _finishes));
+	}
+
+	[Fact]
+	public void AHiddenSentenceWordTakenBackIsHiddenAndTheNextToPick()
+	{
+		var data = Parts("I 0, like 1, coffee 2");
+		var layout = (LayoutSettings)typeof(Scenes).GetField("_gameLayout", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		var handler = new BuildSentenceExerciseHandler_Game(data, layout.GetHiddenSentence(_canvas, data, false, TextAnchor.MiddleCenter));
+		Play(handler, data);
+
+		Taps("I like");
+		handler.OnGapCleared(data[0]);
+		Assert.Equal(new[] { "like", "[I]", "[coffee]" }, EngineHost.ScreenLines());
+		Taps("I coffee");
+		Assert.Equal(new[] { "I", "like", "coffee" }, EngineHost.ScreenLines());
+		Assert.Equal("True False", string.Join(", ", _finishes));
 	}
 }

@@ -82,6 +82,12 @@ public class IntroTests : GameTest
 		Tap("I");
 		Tap("like");
 		Assert.Equal("I like ___", Gaps());
+
+		Tap("I");
+		Assert.Equal("___ like ___", Gaps());
+		Tap("I");
+		Tap("coffee");
+		Assert.Equal("I like coffee", Gaps());
 	}
 
 	[Fact]
