@@ -229,16 +229,17 @@ public class IntroController : MonoBehaviour
         grid.layoutElement.flexibleHeight = 0;
 
         // Creating instances of the AnswerButton class that will let us identify the answers
-        UIElement[] buttonRects = new UIElement[answers.Length];
+        UIElement[] buttonRects = new UIElement[words.Count()];
 
         int currentButton = 0;
         foreach (ContentPartData item in answers)
         {
             AnswerButton button = layoutSettings.GetAnswerButton(grid.rect, item);
             button.OnClickCallback(controller.OnAnswer);
-            // The buttons are stored by answer index, so every answer's index must lie in
-            // 0..answers.Length-1 and be unique, or this throws or overwrites a slot.
-            buttonRects[item.index] = button;
+            // The buttons of the sentence's words are stored by answer index; distractors (negative
+            // index) are left out.
+            if (item.index >= 0)
+                buttonRects[item.index] = button;
 
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -88,6 +89,31 @@ public class IntroTests : GameTest
 		Tap("I");
 		Tap("coffee");
 		Assert.Equal("I like coffee", Gaps());
+	}
+
+	[Fact]
+	public void AnOnboardingDistractorIsAWrongPickAndTheSentenceStillFinishes()
+	{
+		var data = ContentServer.DataFolder;
+		ContentServer.DataFolder = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllText(Path.Combine(ContentServer.DataFolder, "levels.json"), File.ReadAllText(Path.Combine(data, "levels.json"))
+			.Replace("\"咖啡\", \"index\": 3 }", "\"咖啡\", \"index\": 3 }, { \"text\": \"tea\", \"translation\": \"茶\" }"));
+		try
+		{
+			Load("Intro");
+			EngineHost.Run(8f);
+		}
+		finally { ContentServer.DataFolder = data; }
+		Tap("我");
+		EngineHost.Run(3.5f);
+		Tap("tea");
+		Assert.Equal("___ ___ ___", Gaps());
+		Tap("I");
+		Tap("like");
+		Tap("coffee");
+		Assert.Equal("I like coffee", Gaps());
+		EngineHost.Run(4f);
+		Assert.Equal("Menu", EngineHost.ActiveScene);
 	}
 
 	[Fact]
