@@ -262,14 +262,7 @@ public class LevelController : UIElement {
 								SwitchLevelPartById(currentLevelPart.nextLevelPartId);
 							break;
 					}
-					// Reaching the last listed part finishes the level instead of processing it.
-					if (_levelParts.IndexOf(currentLevelPart) + 1 >= _levelParts.Count)
-					{
-						_levelStatus = "finish";
-                        ShowRestartBtn();
-                    }
-					else
-                        ProccessCurrentLevelPart();
+                    ProccessCurrentLevelPart();
 				});
 			}
 			else

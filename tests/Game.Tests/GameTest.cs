@@ -50,12 +50,12 @@ public abstract class GameTest
 		EngineHost.RunWhilePending();
 	}
 
-	/// <summary>Plays the story level "101" of the server's data from the given part on.</summary>
-	protected static void StartLevel101At(string partId)
+	/// <summary>Plays the story level "101" of the server's data from the given part on, count parts at most.</summary>
+	protected static void StartLevel101At(string partId, int count = int.MaxValue)
 	{
 		var levels = (ArrayList)JSON.JsonDecode(File.ReadAllText(Path.Combine(ContentServer.DataFolder, "levels.json")));
 		var level = new ContentParser().ParseLevelData(levels.Cast<Hashtable>().First(l => (string)l["id"] == "101"));
-		level.levelParts = level.levelParts.SkipWhile(p => p.id != partId).ToArray();
+		level.levelParts = level.levelParts.SkipWhile(p => p.id != partId).Take(count).ToArray();
 		GameManager.currentStory = new StoryData { id = "4", title = "Coffee Shop" };
 		GameManager.currentLevel = level;
 		Load("Game");

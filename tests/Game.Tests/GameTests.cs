@@ -56,6 +56,14 @@ public class GameTests : GameTest
 	}
 
 	[Fact]
+	public void AGroupChangeLeadingToTheLastPartPlaysIt()
+	{
+		StartLevel101At("1013", 2);
+		EngineHost.Run(10f);
+		Assert.Contains("Here is your order.", Screen);
+	}
+
+	[Fact]
 	public void AFinishedSentenceLeavesItsDistractorTilesOut()
 	{
 		StartLevel101At("1006");
