@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Two buttons form a pair when their data.index values are equal. The total number of pairs is the
-/// count of entries with index 0 or above.
+/// count of distinct indexes of 0 or above, whether a pair comes as one entry or as two.
 /// </summary>
 public class MatchPairExerciseHandler : ExerciseHandler
 {
@@ -16,10 +16,12 @@ public class MatchPairExerciseHandler : ExerciseHandler
 
     public MatchPairExerciseHandler(ContentPartData[] content)
     {
+        List<int> indexes = new List<int>();
         foreach (ContentPartData content1 in content)
         {
-            if (content1.index >= 0)
+            if (content1.index >= 0 && !indexes.Contains(content1.index))
             {
+                indexes.Add(content1.index);
                 _totalPairs++;
             }
         }

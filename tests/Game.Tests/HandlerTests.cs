@@ -80,12 +80,15 @@ public class HandlerTests : GameTest
 		Assert.Equal(finishOnlyOnCorrect ? Color.green : Color.white, Body("coffee"));
 	}
 
-	[Fact]
-	public void MatchPairsPairByIndexAWrongPairUnlocksAllPairsFinishAndResetUnchecks()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void MatchPairsPairByIndexAWrongPairUnlocksAllPairsFinishAndResetUnchecks(bool entryPerButton)
 	{
-		// A pair is one part: one match button shows its translation, another its word.
+		// A pair is one part: one match button shows its translation, another its word. The
+		// handler may get one entry a pair, or the buttons' own two.
 		var pairs = new[] { new ContentPartData { text = "cat", translation = "猫", index = 0 }, new ContentPartData { text = "dog", translation = "狗", index = 1 } };
-		var handler = new MatchPairExerciseHandler(pairs);
+		var handler = new MatchPairExerciseHandler(entryPerButton ? pairs.Concat(pairs).ToArray() : pairs);
 		int built = 0;
 		Play(handler, pairs.Concat(pairs).ToArray(), pair =>
 		{
