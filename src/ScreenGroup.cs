@@ -100,7 +100,7 @@ public partial class ScreenGroup : UIElement
 		set
 		{
 			__currentNextPartDelay = value;
-			global::UnityEngine.Debug.Log("current delay is " + value);
+			Debug.Log("current delay is " + value);
 		}
 	}
 
@@ -110,7 +110,7 @@ public partial class ScreenGroup : UIElement
 		_layoutSettings = levelController.layoutSettings;
 		if (animationManager == null)
 		{
-			animationManager = base.transform.parent.gameObject.GetComponentInChildren<AnimationManager>();
+			animationManager = transform.parent.gameObject.GetComponentInChildren<AnimationManager>();
 		}
 		dialogContainer = levelController.dialogContainer;
 		panel = levelController.panel;
@@ -118,7 +118,7 @@ public partial class ScreenGroup : UIElement
 
 	public void Activate(bool active)
 	{
-		base.gameObject.SetActive(active);
+		gameObject.SetActive(active);
 		if (active)
 		{
 			// A passive auto-exiting group never receives parts (ProccessLevelPart returns early
@@ -150,7 +150,7 @@ public partial class ScreenGroup : UIElement
 		fail = false;
 		_currentPart = null;
 		dialogContainer.Clear();
-		failScreen.SetActive(value: true);
+		failScreen.SetActive(true);
 		Replay();
 	}
 
@@ -175,7 +175,7 @@ public partial class ScreenGroup : UIElement
 			// no further replay is allowed.
 			livesLeft--;
 			livesDisplay.SetValue(livesLeft);
-			failScreen.SetActive(value: false);
+			failScreen.SetActive(false);
 			if (!string.IsNullOrEmpty(replayFromGroup))
 			{
 				levelController.ActivateGroupById(replayFromGroup);
@@ -218,7 +218,7 @@ public partial class ScreenGroup : UIElement
 			levelController.Fail();
 			return;
 		}
-		global::UnityEngine.Debug.Log("ENTER Continue");
+		Debug.Log("ENTER Continue");
 		if (_blocked)
 		{
 			return;
@@ -277,12 +277,12 @@ public partial class ScreenGroup : UIElement
 
 	public void ClearAll()
 	{
-		global::UnityEngine.Debug.Log("ScreenGroup.ClearAll is accesible only in DEV_BUILD mode!");
+		Debug.Log("ScreenGroup.ClearAll is accesible only in DEV_BUILD mode!");
 	}
 
 	public void SkipCurrentPart()
 	{
-		global::UnityEngine.Debug.Log("ScreenGroup.ClearAll is accesible only in DEV_BUILD mode!");
+		Debug.Log("ScreenGroup.ClearAll is accesible only in DEV_BUILD mode!");
 	}
 
 	public virtual void ProccessLevelPart(LevelPartData part)
@@ -338,7 +338,7 @@ public partial class ScreenGroup : UIElement
 				CreateMicrophoneUI(part);
 				break;
 			default:
-				global::UnityEngine.Debug.LogError("No handler for type " + part.type);
+				Debug.LogError("No handler for type " + part.type);
 				break;
 			}
 		}
@@ -407,8 +407,7 @@ public partial class ScreenGroup : UIElement
 			_processCurrentPart = true;
 			ClearContentPanel();
 		};
-		ContentPartData[] answers = part.answers;
-		foreach (ContentPartData cp in answers)
+		foreach (ContentPartData cp in part.answers)
 		{
 			ContentPartData opts = new ContentPartData
 			{
@@ -449,7 +448,7 @@ public partial class ScreenGroup : UIElement
 		Vector2 sizeDelta = panel.rect.sizeDelta;
 		// 220 covers one row plus the sentences; each extra row adds a button height plus spacing,
 		// e.g. 3 rows of 84 with spacing 15 give 220 + 2 × 99 = 418.
-		sizeDelta.y = 220f + (float)(rows - 1) * (buttonSize.y + spacing.y);
+		sizeDelta.y = 220f + (rows - 1) * (buttonSize.y + spacing.y);
 		panel.rect.sizeDelta = sizeDelta;
 		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, part.fullTranslation, 38, false, true, TextAnchor.MiddleLeft, false);
 		chineseSentence.EnableShadow(enable: true);
@@ -459,8 +458,7 @@ public partial class ScreenGroup : UIElement
 		ContentPartData[] gapSentence = answersContent.Where((ContentPartData a) => a.index >= 0).ToArray();
 		HiddenSentenceController sentence = layoutSettings.GetHiddenSentence(panel.rect, gapSentence, false, TextAnchor.MiddleLeft, true);
 		CustomGridLayoutGroup grid = layoutSettings.GetGrid(panel.rect, buttonSize, spacing, GridLayoutGroup.Axis.Horizontal, GridLayoutGroup.Constraint.FixedRowCount, rows);
-		ContentPartData[] array = answersContent;
-		foreach (ContentPartData answer in array)
+		foreach (ContentPartData answer in answersContent)
 		{
 			AnswerButton answerButton = layoutSettings.GetAnswerButton(grid.rect, answer);
 			answerButton.OnClickCallback(exerciseController.OnAnswer).SetData(answer);
@@ -502,14 +500,14 @@ public partial class ScreenGroup : UIElement
 			chineseSentence.tween.Play(Tween.TweenPropertyType.POSITION, Tween.TweenPropertyType.COLOR);
 			sentence.tween.Play(Tween.TweenPropertyType.POSITION, Tween.TweenPropertyType.COLOR);
 			AnswerButton[] children = grid.GetChildren<AnswerButton>();
-			float num = 0.2f;
+			float delay = 0.2f;
 			// Buttons fade in one after another, 0.1 s apart, starting 0.2 s in: the third button
 			// starts at 0.4 s.
 			for (int i = 0; i < children.Length; i++)
 			{
-				FadeInFromBottom(30f, children[i].tween, num, 0.2f);
+				FadeInFromBottom(30f, children[i].tween, delay, 0.2f);
 				children[i].tween.Play(Tween.TweenPropertyType.POSITION, Tween.TweenPropertyType.COLOR);
-				num += 0.1f;
+				delay += 0.1f;
 			}
 		}, panel.verticalLayoutGroup, grid.gridLayoutGroup);
 	}
@@ -526,10 +524,9 @@ public partial class ScreenGroup : UIElement
 		panel.verticalLayoutGroup.childForceExpandHeight = false;
 		GetAnswerButtonSize(canvasRect.sizeDelta.x * 0.975f, 15f, 6, new Vector2(132f, 84f), answersContent, out var buttonSize, out var rows, out var spacing);
 		Vector2 sizeDelta = panel.rect.sizeDelta;
-		sizeDelta.y = 220f + (float)(rows - 1) * (buttonSize.y + spacing.y);
+		sizeDelta.y = 220f + (rows - 1) * (buttonSize.y + spacing.y);
 		panel.rect.sizeDelta = sizeDelta;
-		ContentPartData[] fullTranslation = part.fullTranslation;
-		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, fullTranslation, 38, false, true, TextAnchor.MiddleLeft, false);
+		SentenceController chineseSentence = layoutSettings.GetSentence(panel.rect, part.fullTranslation, 38, false, true, TextAnchor.MiddleLeft, false);
 		chineseSentence.EnableShadow(enable: true);
 		chineseSentence.Hide(true, true);
 		ContentPartData[] gapSentence = answersContent.Where((ContentPartData a) => a.index >= 0).ToArray();
@@ -538,8 +535,7 @@ public partial class ScreenGroup : UIElement
 		// Keeps the grid from stretching vertically so the panel height computed above stays the
 		// one that is used.
 		grid.layoutElement.flexibleHeight = 0f;
-		ContentPartData[] array2 = answersContent;
-		foreach (ContentPartData answer in array2)
+		foreach (ContentPartData answer in answersContent)
 		{
 			AnswerButton answerButton = layoutSettings.GetAnswerButton(grid.rect, answer);
 			answerButton.OnClickCallback(exerciseController.OnAnswer);
@@ -567,12 +563,11 @@ public partial class ScreenGroup : UIElement
 						// in each.
 						if (part.contentParts[i].text.Contains("<gap>"))
 						{
-							ContentPartData[] array3 = answersContent;
-							foreach (ContentPartData contentPartData in array3)
+							foreach (ContentPartData answer in answersContent)
 							{
-								if (contentPartData.index >= 0)
+								if (answer.index >= 0)
 								{
-									part.contentParts[i] = contentPartData;
+									part.contentParts[i] = answer;
 									break;
 								}
 							}
@@ -597,12 +592,12 @@ public partial class ScreenGroup : UIElement
 			chineseSentence.tween.Play(Tween.TweenPropertyType.POSITION, Tween.TweenPropertyType.COLOR);
 			sentence.tween.Play(Tween.TweenPropertyType.POSITION, Tween.TweenPropertyType.COLOR);
 			AnswerButton[] children = grid.GetChildren<AnswerButton>();
-			float num = 0.2f;
+			float delay = 0.2f;
 			for (int i = 0; i < children.Length; i++)
 			{
-				FadeInFromBottom(30f, children[i].tween, num, 0.2f);
+				FadeInFromBottom(30f, children[i].tween, delay, 0.2f);
 				children[i].tween.Play(Tween.TweenPropertyType.POSITION, Tween.TweenPropertyType.COLOR);
-				num += 0.1f;
+				delay += 0.1f;
 			}
 		}, panel.verticalLayoutGroup, grid.gridLayoutGroup);
 	}
@@ -654,7 +649,7 @@ public partial class ScreenGroup : UIElement
 		{
 			// Force-finishing unblocks and clears the panel before the skip jumps to the next
 			// part.
-			onFinish(arg1: false, arg2: true);
+			onFinish(false, true);
 			action();
 		};
 		label.layoutElement.preferredHeight = 60f;
@@ -671,7 +666,7 @@ public partial class ScreenGroup : UIElement
 		int childCount = panel.transform.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			UnityEngine.Object.Destroy(panel.transform.GetChild(i).gameObject);
+			Destroy(panel.transform.GetChild(i).gameObject);
 		}
 	}
 
@@ -694,7 +689,7 @@ public partial class ScreenGroup : UIElement
 
 	private void OnValidate()
 	{
-		base.gameObject.name = id;
+		gameObject.name = id;
 	}
 }
 public class ScreenGroup_Interactive : ScreenGroup
@@ -719,7 +714,7 @@ public class ScreenGroup_Interactive : ScreenGroup
 		groups[0].Activate(active: true);
 		if (feedback != null)
 		{
-			feedback.SetActive(value: false);
+			feedback.SetActive(false);
 		}
 	}
 
@@ -731,7 +726,7 @@ public class ScreenGroup_Interactive : ScreenGroup
 		{
 			if (feedback != null)
 			{
-				feedback.SetActive(value: true);
+				feedback.SetActive(true);
 			}
 			StartCoroutine(ExecuteWithDelay(Continue, continueDelay));
 		}
@@ -807,26 +802,26 @@ public class FoodMinigame_Group : ScreenGroup
 		// that it lays out once.
 		_list.enabled = false;
 		nextGroupId = part.nextGroupId;
-		foreach (ContentPartData cpd2 in part.answers)
+		foreach (ContentPartData answer in part.answers)
 		{
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(wordButtonPrefab, previewGrid);
-			AnswerButton componentInChildren2 = gameObject3.GetComponent<AnswerButton>();
-			Sprite icon = ResourceManager.LoadAsset<Sprite>(cpd2.picId);
-			componentInChildren2.Init(icon, cpd2.text, cpd2.translation);
-			componentInChildren2.SetData(cpd2);
-			wordParts[cpd2.index] = cpd2;
-			GameObject parent2 = UnityEngine.Object.Instantiate(_listItemLinePrefab, _list.transform);
-			FoodMinigame_ListItem componentInChildren3 = parent2.GetComponent<FoodMinigame_ListItem>();
-			componentInChildren3.Init(cpd2.text);
-			_listItems.Add(componentInChildren3);
+			GameObject wordButtonObject = Instantiate(wordButtonPrefab, previewGrid);
+			AnswerButton wordButton = wordButtonObject.GetComponent<AnswerButton>();
+			Sprite icon = ResourceManager.LoadAsset<Sprite>(answer.picId);
+			wordButton.Init(icon, answer.text, answer.translation);
+			wordButton.SetData(answer);
+			wordParts[answer.index] = answer;
+			GameObject listItemLine = Instantiate(_listItemLinePrefab, _list.transform);
+			FoodMinigame_ListItem listItem = listItemLine.GetComponent<FoodMinigame_ListItem>();
+			listItem.Init(answer.text);
+			_listItems.Add(listItem);
 		}
 		StartCoroutine(AlignList());
-		previewGroup.gameObject.SetActive(value: true);
+		previewGroup.gameObject.SetActive(true);
 	}
 
 	public void HidePreview()
 	{
-		previewGroup.gameObject.SetActive(value: false);
+		previewGroup.gameObject.SetActive(false);
 		StartCoroutine(ShowNext());
 	}
 
@@ -839,13 +834,13 @@ public class FoodMinigame_Group : ScreenGroup
 	private IEnumerator WaitForFeedback()
 	{
 		_blocked = true;
-		_feedbackCorrect.SetActive(value: true);
+		_feedbackCorrect.SetActive(true);
 		levelController.PlayAudio(wordParts[_currentItem].soundId);
 		// The index is advanced before the next-item prompt, so ShowNext asks for the following
 		// word.
 		_currentItem++;
 		yield return new WaitForSeconds(0.8f);
-		_feedbackCorrect.SetActive(value: false);
+		_feedbackCorrect.SetActive(false);
 		yield return new WaitForSeconds(0.8f);
 		StartCoroutine(ShowNext());
 	}
@@ -858,13 +853,13 @@ public class FoodMinigame_Group : ScreenGroup
 		if (_currentItem < _totalItems)
 		{
 			_nextText.text = "找下一个:\n\"" + wordParts[_currentItem].text + "\"";
-			_nextTextTween.gameObject.SetActive(value: true);
+			_nextTextTween.gameObject.SetActive(true);
 			_handTween.PlayReverse();
 			yield return new WaitForSeconds(2f);
 			_handTween.PlayForward();
 			_nextTextTween.PlayReverse();
 			yield return new WaitForSeconds(0.2f);
-			_nextTextTween.gameObject.SetActive(value: false);
+			_nextTextTween.gameObject.SetActive(false);
 			_blocked = false;
 		}
 		else
