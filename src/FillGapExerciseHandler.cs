@@ -13,11 +13,11 @@ public class FillGapExerciseHandler : ExerciseHandler
     public FillGapExerciseHandler(ContentPartData[] content, GappedSentenceController gappedSentence)
     {
         _gappedSentence = gappedSentence;
-        foreach (ContentPartData content1 in content)
+        foreach (ContentPartData part in content)
         {
-            if (content1.index >= 0)
+            if (part.index >= 0)
             {
-                _correctAnswer = content1;
+                _correctAnswer = part;
                 break;
             }
         }

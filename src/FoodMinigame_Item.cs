@@ -2,7 +2,7 @@ using static TweenUtils.Animations;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class FoodMinigame_Item : UIElement, IPointerClickHandler, IEventSystemHandler
+public class FoodMinigame_Item : UIElement, IPointerClickHandler
 {
 	[SerializeField]
 	private FoodMinigame_Group _group;

@@ -17,11 +17,11 @@ public class MatchPairExerciseHandler : ExerciseHandler
     public MatchPairExerciseHandler(ContentPartData[] content)
     {
         List<int> indexes = new List<int>();
-        foreach (ContentPartData content1 in content)
+        foreach (ContentPartData part in content)
         {
-            if (content1.index >= 0 && !indexes.Contains(content1.index))
+            if (part.index >= 0 && !indexes.Contains(part.index))
             {
-                indexes.Add(content1.index);
+                indexes.Add(part.index);
                 _totalPairs++;
             }
         }

@@ -11,11 +11,11 @@ public class SingleChoiceExerciseHandler : ExerciseHandler
 
     public SingleChoiceExerciseHandler(ContentPartData[] content)
     {
-        foreach (ContentPartData content1 in content)
+        foreach (ContentPartData part in content)
         {
-            if (content1.index >= 0)
+            if (part.index >= 0)
             {
-                _correctAnswer = content1;
+                _correctAnswer = part;
                 break;
             }
         }

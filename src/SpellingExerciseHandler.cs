@@ -20,9 +20,9 @@ public class SpellingExerciseHandler : ExerciseHandler
         _answerCount = 0;
         _currentAnswer = 0;
         _gappedSentence = gappedSentence;
-        foreach (ContentPartData content1 in content)
+        foreach (ContentPartData part in content)
         {
-            if (content1.index >= 0)
+            if (part.index >= 0)
             {
                 _answerCount++;
             }
