@@ -92,7 +92,6 @@ public class CustomGrid : UIElement
 		{
 			elements [j].SetParent(rect);
 
-            bool justBreaked = false;
             // Breaks before the element that would overflow, then closes the finished row; its
             // elements are from recentStart - 1 (the element that opened it) up to j.
             if(curWidth + elements[j].size.x > maxWidth){
@@ -101,7 +100,6 @@ public class CustomGrid : UIElement
 
                 curWidth = 0f;
                 recentStart = j + 1;
-                justBreaked = true;
             }
 
             // Each row sits one element height lower than the previous, measured from the top.

@@ -56,14 +56,14 @@ public class IntroController : MonoBehaviour
     }
 
     /// <summary>
-    /// Server callback: d holds the response body on success and the error text on failure; if it
-    /// fails, nothing is shown.
+    /// Server callback: data holds the response body on success and the error text on failure; if
+    /// it fails, nothing is shown.
     /// </summary>
-    private void OnLevelLoaded(bool s, string d)
+    private void OnLevelLoaded(bool success, string data)
     {
-        if (!s)
+        if (!success)
         {
-            Debug.LogError("Couldn't download onboarding level: " + d);
+            Debug.LogError("Couldn't download onboarding level: " + data);
             return;
         }
 
@@ -71,7 +71,7 @@ public class IntroController : MonoBehaviour
         ContentParser parser = new ContentParser();
 
         // Decode the response
-        System.Collections.Hashtable json = JSON.JsonDecode(d) as System.Collections.Hashtable;
+        System.Collections.Hashtable json = JSON.JsonDecode(data) as System.Collections.Hashtable;
 
         // Parse onboarding level
         _onboardingLevel = parser.ParseLevelData(json);

@@ -39,7 +39,7 @@ public class LoadBundleTest : MonoBehaviour
         playAudio.Play();
 
         GameObject prefab = ResourceManager.LoadAsset<GameObject>("test_anim_prefab");
-        var inst = Instantiate(prefab, canvas);
+        Instantiate(prefab, canvas);
 	}
 
     /// <summary>

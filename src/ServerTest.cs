@@ -8,8 +8,8 @@ public class ServerTest : MonoBehaviour
         // Story id is fixed for this test; the success flag is ignored and only the JSON is
         // logged.
         string storyId = "4";
-        var callback = new System.Action<bool, string>((s1, json1) => {
-                                                        Debug.Log("Levels: " + json1);
+        var callback = new System.Action<bool, string>((success, json) => {
+                                                        Debug.Log("Levels: " + json);
                                                        });
         ServerManager.GetLevelsByStoryId(storyId, callback);
 	}

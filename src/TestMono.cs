@@ -102,7 +102,6 @@ public class TestMono : MonoBehaviour
     /// </summary>
     IEnumerator WaitUntilPrepared(Action callback)
     {
-        int i = 0;
         while (!videoManager.isPrepared)
         {
             Debug.Log("Not ready yet");
